@@ -1,5 +1,3 @@
-using EvlaViaCore.Logger;
-
 namespace taxi
 {
     /// <summary>

@@ -6,7 +6,6 @@ using System.Data.SqlClient;
 using System.ComponentModel;
 using taxi.General;
 
-using Common;
 
 namespace taxi.Master
 {
@@ -175,7 +174,7 @@ namespace taxi.Master
                 aShiftItem1.Clear();
                 aShiftItem2.Clear();
                 aShiftItem3.Clear();
-                DataTable Dt = DBController.Fill(string.Format("select * from [EmployeeShift] where ems_emp_auto_id = {0}", pAutoID));
+                DataTable Dt = Common.DBController.Fill(string.Format("select * from [EmployeeShift] where ems_emp_auto_id = {0}", pAutoID));
                 ShiftItemControl vItem;
                 foreach (DataRow Row in Dt.Rows)
                 {

@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using EvlaViaCore.Database;
+
+// The tests share the program's static database and dialogs, so they run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace taxi.Tests
+{
+    public static class TestDatabase
+    {
+        /// <summary>
+        /// A fresh database made from schema.sql, opened as Common.DBController.
+        /// </summary>
+        public static string Create()
+        {
+            string _File = Path.Combine(Path.GetTempPath(), "taxi-test-" + Guid.NewGuid().ToString("N") + ".db");
+            Common.OpenDatabase(_File);
+            return _File;
+        }
+
+        /// <summary>
+        /// Runs an insert with the values bound as @1, @2, ... and returns the new row's id.
+        /// </summary>
+        public static long Insert(string pSql, params object[] pValues)
+        {
+            CommandInfo _Info = new CommandInfo(pSql, EvlaViaCore.Database.CommandType.Text, true);
+            for (int i = 0; i < pValues.Length; i++)
+                _Info.AddParameter("@" + (i + 1), pValues[i] is DateTime ? DbType.DateTime : DbType.Object, pValues[i]);
+            if (!Common.DBController.Execute(_Info))
+                throw new InvalidOperationException(_Info.ErrorMessage);
+            return _Info.ResultAutoID;
+        }
+    }
+
+    public static class Dialogs
+    {
+        /// <summary>
+        /// Answers the modal dialogs that the code under test opens, in order, from a timer on
+        /// this thread; each answer gets the dialog's form. Dispose the result after the call.
+        /// </summary>
+        public static IDisposable Answer(params Action<Form>[] pAnswers)
+        {
+            Queue<Action<Form>> _Answers = new Queue<Action<Form>>(pAnswers);
+            HashSet<Form> _Seen = new HashSet<Form>();
+            Timer _Timer = new Timer { Interval = 100 };
+            _Timer.Tick += (sender, e) =>
+            {
+                Form _Dialog = Application.OpenForms.Cast<Form>().LastOrDefault(_Form => _Form.Modal && _Form.Visible && !_Seen.Contains(_Form));
+                if (_Dialog != null && _Answers.Count > 0)
+                {
+                    _Seen.Add(_Dialog);
+                    _Answers.Dequeue()(_Dialog);
+                }
+            };
+            _Timer.Start();
+            return _Timer;
+        }
+
+        /// <summary>
+        /// Clicks the dialog's button whose text contains the caption (e.g. "Yes" or "OK").
+        /// </summary>
+        public static void Click(Form pDialog, string pCaption)
+        {
+            Button _Button = All(pDialog).OfType<Button>().First(_Item => _Item.Text.Replace("&", "").Contains(pCaption));
+            _Button.PerformClick();
+        }
+
+        public static IEnumerable<Control> All(Control pParent)
+        {
+            foreach (Control _Child in pParent.Controls)
+            {
+                yield return _Child;
+                foreach (Control _Grandchild in All(_Child))
+                    yield return _Grandchild;
+            }
+        }
+    }
+}
