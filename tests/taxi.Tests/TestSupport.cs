@@ -14,13 +14,16 @@ namespace taxi.Tests
     public static class TestDatabase
     {
         /// <summary>
-        /// A fresh database made from schema.sql, opened as Common.DBController.
+        /// Starts as the program does, on a fresh database made from schema.sql (in its trial):
+        /// every test begins behind the licence check.
         /// </summary>
         public static string Create()
         {
-            string _File = Path.Combine(Path.GetTempPath(), "taxi-test-" + Guid.NewGuid().ToString("N") + ".db");
-            Common.OpenDatabase(_File);
-            return _File;
+            string _File = Path.Combine(Path.GetTempPath(), "taxi-test-" + Guid.NewGuid().ToString("N"));
+            File.WriteAllText(_File + ".ini", "database=" + _File + ".db\n");
+            if (!Program.Start(_File + ".ini"))
+                throw new InvalidOperationException("The licence refused the start.");
+            return _File + ".db";
         }
 
         /// <summary>
