@@ -12,5 +12,10 @@ namespace taxi
             // keep the order in which they are added.
             pInfo.ParameterList.Add(Common.DBController.GetParameter(pName, pType, pValue));
         }
+
+        public static string FormatThis(this string pFormat, params object[] pArgs)
+        {
+            return string.Format(pFormat, pArgs);
+        }
     }
 }
