@@ -56,8 +56,11 @@ namespace taxi.Tests
                 Form _Dialog = Application.OpenForms.Cast<Form>().LastOrDefault(_Form => _Form.Modal && _Form.Visible && !_Seen.Contains(_Form));
                 if (_Dialog != null && _Answers.Count > 0)
                 {
+                    // Answered from the message loop, not inside Tick, so that a dialog the
+                    // answer opens is answered by this timer too.
                     _Seen.Add(_Dialog);
-                    _Answers.Dequeue()(_Dialog);
+                    Action<Form> _Answer = _Answers.Dequeue();
+                    _Dialog.BeginInvoke((Action)(() => _Answer(_Dialog)));
                 }
             };
             _Timer.Start();
