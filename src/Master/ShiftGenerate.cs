@@ -162,6 +162,11 @@ namespace taxi.Master
                                     _Row["status"] = "發生錯誤︰ 更期已付款";
                                     return;
                                 }
+                                // The deleted booking leaves the employee's view too, so when it
+                                // was this employee's own booking it does not block the insert.
+                                foreach (DataRow _Deleted in _EmployeeShiftView.Table.Select("_auto_id = " + _OriginalView[_ExistIndex]["_auto_id"]))
+                                    _Deleted.Delete();
+                                _EmployeeExistIndex = _EmployeeShiftView.Find(new object[] { _ShiftInfo.ShiftAutoID, _Date.Date });
                             }
                             else
                             {
@@ -170,9 +175,7 @@ namespace taxi.Master
                             }
                         }
 
-                        // This check runs after any overwrite delete but reads the view loaded
-                        // before it, so a row just deleted for this flat still blocks the insert
-                        // when it was this employee's booking.
+                        // The employee may not have the same shift on another flat that day.
                         if (_EmployeeExistIndex >= 0)
                         {
                             _Row["status"] = "發生錯誤︰ 此日已有同一更期";
