@@ -19,6 +19,8 @@ namespace taxi
             using (memdb.controls.editform _MainForm = new memdb.controls.editform())
             {
                 _MainForm.Text = "更期管理";
+                _MainForm.ButtonPanelDockStyle = DockStyle.Top;
+                _MainForm.Height = 100;
                 _MainForm.AddButton("更期表", "add", Keys.F2, true, General.CalendarControl.OnShowCalendar);
                 _MainForm.AddButton("匯入司機", "add", Keys.F3, true, (sender, e) =>
                 {
