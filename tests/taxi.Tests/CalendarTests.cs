@@ -46,8 +46,7 @@ namespace taxi.Tests
             Exception _Error = null;
             using (Dialogs.Answer(_Form =>
             {
-                // Mono does not tick a timer again while its tick runs: a second one answers the
-                // dialogs opened from here.
+                // A second timer answers the dialogs opened from here, in their own order.
                 try
                 {
                     CalendarControl _Calendar = Dialogs.All(_Form).OfType<CalendarControl>().First();
