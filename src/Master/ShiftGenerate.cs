@@ -138,10 +138,14 @@ namespace taxi.Master
 
                         int _ExistIndex = _OriginalView.Find(new object[] { _ShiftInfo.ShiftAutoID, _Date.Date });
                         // Uses the same shift and date key, so an employee already on a different
-                        // shift that day is not caught here.
-                        int _EmployeeExistIndex = _EmployeeShiftView.Find(new object[] { _ShiftInfo.ShiftAutoID, _Date.Date });
+                        // shift that day is not caught here; the booking at this flat, which an
+                        // overwrite replaces, does not count.
+                        bool _EmployeeExist = _EmployeeShiftView.FindRows(new object[] { _ShiftInfo.ShiftAutoID, _Date.Date })
+                            .Any(_View => _ExistIndex < 0 || !_View["_auto_id"].Equals(_OriginalView[_ExistIndex]["_auto_id"]));
 
-                        if (_ExistIndex >= 0)
+                        // An overwrite that the employee's other booking refuses below leaves this
+                        // flat's booking in place.
+                        if (_ExistIndex >= 0 && !(Overwrite && _EmployeeExist))
                         {
                             if (Overwrite)
                             {
@@ -162,11 +166,6 @@ namespace taxi.Master
                                     _Row["status"] = "發生錯誤︰ 更期已付款";
                                     return;
                                 }
-                                // The deleted booking leaves the employee's view too, so when it
-                                // was this employee's own booking it does not block the insert.
-                                foreach (DataRow _Deleted in _EmployeeShiftView.Table.Select("_auto_id = " + _OriginalView[_ExistIndex]["_auto_id"]))
-                                    _Deleted.Delete();
-                                _EmployeeExistIndex = _EmployeeShiftView.Find(new object[] { _ShiftInfo.ShiftAutoID, _Date.Date });
                             }
                             else
                             {
@@ -176,7 +175,7 @@ namespace taxi.Master
                         }
 
                         // The employee may not have the same shift on another flat that day.
-                        if (_EmployeeExistIndex >= 0)
+                        if (_EmployeeExist)
                         {
                             _Row["status"] = "發生錯誤︰ 此日已有同一更期";
                         }

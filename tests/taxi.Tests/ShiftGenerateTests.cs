@@ -76,7 +76,7 @@ namespace taxi.Tests
             Assert.Equal("04 成功 100;05 發生錯誤︰ 更期已存在 100;06 成功 150;07 發生錯誤︰ 此日已有同一更期 100;08 成功 100;10 成功 150",
                 Join(_Result, _Row => string.Format("{0:dd} {1} {2:0}", _Row["datetime"], _Row["status"], _Row["amount"])));
             Assert.Equal("04 1 100;05 99 0;06 1 150;08 1 100;10 1 150",
-                Join(Common.DBController.Fill("select * from FlatSchedule where fls_flat_auto_id = " + _Flat + " order by fls_datetime"),
+                Join(TestDatabase.Fill("select * from FlatSchedule where fls_flat_auto_id = @1 order by fls_datetime", _Flat),
                     _Row => string.Format("{0:dd} {1} {2:0}", _Row["fls_datetime"], Convert.ToInt64(_Row["fls_emp_auto_id"]) == _Driver ? 1 : _Row["fls_emp_auto_id"], _Row["fls_price"])));
         }
 
@@ -87,13 +87,15 @@ namespace taxi.Tests
             TestDatabase.Insert("insert into FlatSchedule (fls_flat_auto_id, fls_datetime, fls_sht_auto_id, fls_emp_auto_id, fls_inv_auto_id) values (@1, @2, 1, 99, 7)", _Flat, new DateTime(2024, 3, 4));
             // The driver's own booking is replaced too, with the new price.
             TestDatabase.Insert("insert into FlatSchedule (fls_flat_auto_id, fls_datetime, fls_sht_auto_id, fls_emp_auto_id, fls_price) values (@1, @2, 1, @3, 80)", _Flat, new DateTime(2024, 3, 6), _Driver);
-            ShiftGenerate _Generate = new ShiftGenerate { FlatAutoID = _Flat, EmployeeAutoID = _Driver, Overwrite = true, StartDate = new DateTime(2024, 3, 4), EndDate = new DateTime(2024, 3, 6) };
+            // Thursday the driver is on the other flat's morning shift: this flat's booking stays.
+            TestDatabase.Insert("insert into FlatSchedule (fls_flat_auto_id, fls_datetime, fls_sht_auto_id, fls_emp_auto_id, fls_inv_auto_id) values (@1, @2, 1, 99, -1)", _Flat, new DateTime(2024, 3, 7));
+            ShiftGenerate _Generate = new ShiftGenerate { FlatAutoID = _Flat, EmployeeAutoID = _Driver, Overwrite = true, StartDate = new DateTime(2024, 3, 4), EndDate = new DateTime(2024, 3, 7) };
             _Generate.ShiftList.Add(new ShiftInfo { ShiftAutoID = 1, Price1 = 100, Price2 = 150 });
             _Generate.StartGenerate();
 
-            Assert.Equal("發生錯誤︰ 更期已付款;成功;成功", Join(_Generate.ResultData, _Row => _Row["status"].ToString()));
-            Assert.Equal("04 99 7 0;05 " + _Driver + " -1 100;06 " + _Driver + " -1 150",
-                Join(Common.DBController.Fill("select * from FlatSchedule where fls_flat_auto_id = " + _Flat + " order by fls_datetime"),
+            Assert.Equal("發生錯誤︰ 更期已付款;成功;成功;發生錯誤︰ 此日已有同一更期", Join(_Generate.ResultData, _Row => _Row["status"].ToString()));
+            Assert.Equal("04 99 7 0;05 " + _Driver + " -1 100;06 " + _Driver + " -1 150;07 99 -1 0",
+                Join(TestDatabase.Fill("select * from FlatSchedule where fls_flat_auto_id = @1 order by fls_datetime", _Flat),
                     _Row => string.Format("{0:dd} {1} {2} {3:0}", _Row["fls_datetime"], _Row["fls_emp_auto_id"], _Row["fls_inv_auto_id"], _Row["fls_price"])));
         }
     }

@@ -31,12 +31,26 @@ namespace taxi.Tests
         /// </summary>
         public static long Insert(string pSql, params object[] pValues)
         {
-            CommandInfo _Info = new CommandInfo(pSql, EvlaViaCore.Database.CommandType.Text, true);
-            for (int i = 0; i < pValues.Length; i++)
-                _Info.AddParameter("@" + (i + 1), pValues[i] is DateTime ? DbType.DateTime : DbType.Object, pValues[i]);
+            CommandInfo _Info = Command(pSql, pValues);
             if (!Common.DBController.Execute(_Info))
                 throw new InvalidOperationException(_Info.ErrorMessage);
             return _Info.ResultAutoID;
+        }
+
+        /// <summary>
+        /// Runs a select with the values bound as @1, @2, ...
+        /// </summary>
+        public static DataTable Fill(string pSql, params object[] pValues)
+        {
+            return Common.DBController.Fill(Command(pSql, pValues));
+        }
+
+        private static CommandInfo Command(string pSql, object[] pValues)
+        {
+            CommandInfo _Info = new CommandInfo(pSql, EvlaViaCore.Database.CommandType.Text, true);
+            for (int i = 0; i < pValues.Length; i++)
+                _Info.AddParameter("@" + (i + 1), pValues[i] is DateTime ? DbType.DateTime : DbType.Object, pValues[i]);
+            return _Info;
         }
     }
 
