@@ -53,7 +53,7 @@ namespace taxi.Master
         /// substitute is set). Columns: type (費用/更期), _auto_id, flat_code, name (remark or
         /// shift), date, amount.
         /// </summary>
-        public static DataTable GetItems(long pEmployeeAutoID, DateTime pStartDate, DateTime pEndDate)
+        private static DataTable GetItems(long pEmployeeAutoID, DateTime pStartDate, DateTime pEndDate)
         {
             DataTable _Items = new DataTable();
             _Items.Columns.Add("type", typeof(string));
@@ -103,7 +103,7 @@ namespace taxi.Master
         /// or -1 (after a message) when there is nothing to invoice or the invoice is not written.
         /// The code is "INV" and the id in six digits.
         /// </summary>
-        public static long SaveInvoice(long pEmployeeAutoID, DataTable pItems)
+        private static long SaveInvoice(long pEmployeeAutoID, DataTable pItems)
         {
             if (pItems.Rows.Count == 0)
             {

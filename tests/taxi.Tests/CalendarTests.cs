@@ -117,7 +117,7 @@ namespace taxi.Tests
             });
             Assert.Equal("張補更", _Cell.Value.ToString());
             Assert.Equal("leave-" + _Leave, _Cell.Style.Name);
-            DataRow _Row = Common.DBController.Fill("select * from FlatSchedule where fls_sht_auto_id = 1 and fls_inv_auto_id = -1 and fls_flat_auto_id = " + _FlatA).Rows[0];
+            DataRow _Row = TestDatabase.Fill("select * from FlatSchedule where fls_sht_auto_id = 1 and fls_inv_auto_id = -1 and fls_flat_auto_id = @1", _FlatA).Rows[0];
             Assert.Equal(_Leave, Convert.ToInt64(_Row["fls_lea_auto_id"]));
             Assert.Equal(_Sub, Convert.ToInt64(_Row["fls_alt_auto_id"]));
             Assert.Equal(350m, Convert.ToDecimal(_Row["fls_alt_price"]));

@@ -33,11 +33,6 @@ namespace taxi.Tests
             return (DataView)Dialogs.All(pForm).OfType<memdb.controls.grid>().Single().DataSource;
         }
 
-        private static DataTable Fill(string pSql)
-        {
-            return Common.DBController.Fill(pSql);
-        }
-
         [Fact]
         public void ImportsEachTextRowWithItsStatus()
         {
@@ -70,21 +65,21 @@ namespace taxi.Tests
 
             // The new shift and the new area (a listing of another type does not count) are created
             // once; the refused driver's shift is not.
-            DataTable _Shift = Fill("select * from [Shift]");
+            DataTable _Shift = TestDatabase.Fill("select * from [Shift]");
             Assert.Equal("A更", _Shift.Rows.Cast<DataRow>().Single()["shi_name"]);
             long _ShiftID = Convert.ToInt64(_Shift.Rows[0]["_auto_id"]);
-            Assert.Equal(2, Fill("select * from [ShiftPrice]").Rows.Count);
-            DataRow _NewArea = Fill("select * from [Listings] where lst_name = '新界西' and lst_type = 6").Rows.Cast<DataRow>().Single();
-            DataTable _Employee = Fill("select * from [Employee] where _auto_id > 1 order by _auto_id");
+            Assert.Equal(2, TestDatabase.Fill("select * from [ShiftPrice]").Rows.Count);
+            DataRow _NewArea = TestDatabase.Fill("select * from [Listings] where lst_name = @1 and lst_type = 6", "新界西").Rows.Cast<DataRow>().Single();
+            DataTable _Employee = TestDatabase.Fill("select * from [Employee] where _auto_id > 1 order by _auto_id");
             Assert.Equal(new[] { "李小明", "張三" }, _Employee.Rows.Cast<DataRow>().Select(_Row => _Row["emp_name"].ToString()));
             Assert.Equal(new[] { _Kowloon, Convert.ToInt64(_NewArea["_auto_id"]) }, _Employee.Rows.Cast<DataRow>().Select(_Row => Convert.ToInt64(_Row["emp_area_auto_id"])));
             Assert.All(_Employee.Rows.Cast<DataRow>(), _Row => Assert.Equal(_ShiftID, Convert.ToInt64(_Row["emp_shi_auto_id"])));
 
             // Morning row of the first driver: its price and Y/blank days (day0 is Sunday).
-            DataRow _Morning = Fill(string.Format("select * from [EmployeeShift] where ems_emp_auto_id = {0} and ems_sht_auto_id = 1", _Employee.Rows[0]["_auto_id"])).Rows[0];
+            DataRow _Morning = TestDatabase.Fill("select * from [EmployeeShift] where ems_emp_auto_id = @1 and ems_sht_auto_id = 1", _Employee.Rows[0]["_auto_id"]).Rows[0];
             Assert.Equal(300M, Convert.ToDecimal(_Morning["ems_price1"]));
             Assert.Equal(new[] { 0, 1, 1, 1, 1, 1, 0 }, Enumerable.Range(0, 7).Select(i => Convert.ToInt32(_Morning["ems_day" + i])));
-            Assert.Equal(4, Fill("select * from [EmployeeShift]").Rows.Count);
+            Assert.Equal(4, TestDatabase.Fill("select * from [EmployeeShift]").Rows.Count);
         }
 
         [Fact]

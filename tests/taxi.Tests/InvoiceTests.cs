@@ -22,7 +22,7 @@ namespace taxi.Tests
 
         static long InvoiceOf(string pTable, long pAutoID)
         {
-            return Common.DBController.ExecuteScalar<long>(string.Format("select {0}_inv_auto_id from {1} where _auto_id = {2}", pTable == "FlatSchedule" ? "fls" : "exp", pTable, pAutoID), 0);
+            return Convert.ToInt64(TestDatabase.Fill(string.Format("select {0}_inv_auto_id from {1} where _auto_id = @1", pTable == "FlatSchedule" ? "fls" : "exp", pTable), pAutoID).Rows[0][0]);
         }
 
         [Fact]
@@ -72,18 +72,19 @@ namespace taxi.Tests
             Assert.True(_Printed("AB123 夜更 - 2026/03/03", "450"));
             Assert.True(_Printed("總數", "1070.5"));
             Assert.Equal(3, _Lines.Count(_Line => _Line.Contains("AB123")));
-        }
 
-        [Fact]
-        public void DriverWithNothingToInvoiceGetsNoInvoice()
-        {
-            TestDatabase.Create();
-            long _Driver = TestDatabase.Insert("insert into Employee (emp_name) values (@1)", "陳大文");
-            using (Dialogs.Answer(_Form => Dialogs.Click(_Form, "OK")))
+            // A second save for the driver finds nothing left to invoice: refused, and no invoice.
+            using (Dialogs.Answer(_Form =>
             {
-                Assert.Equal(-1, InvoiceEdit.SaveInvoice(_Driver, InvoiceEdit.GetItems(_Driver, Common.MinDate, _Day)));
+                Dialogs.All(_Form).OfType<TextBox>().First().Text = "陳大文";
+                Dialogs.Click(_Form, "尋找");
+                Dialogs.Click(_Form, "儲存");
+                Dialogs.Click(_Form, "關閉");
+            }, _Message => Dialogs.Click(_Message, "OK")))
+            {
+                Assert.False(InvoiceEdit.ShowEditForm(null, -1, -1, -99, Common.MinDate.Date, _Day.AddDays(3)));
             }
-            Assert.Empty(Common.DBController.Fill("select * from Invoice").Rows);
+            Assert.Single(Common.DBController.Fill("select * from Invoice").Rows);
         }
 
         [Fact]

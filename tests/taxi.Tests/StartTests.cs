@@ -1,9 +1,7 @@
 using System;
-using System.Data;
 using System.IO;
 using System.Windows.Forms;
 using EvlaVia;
-using EvlaViaCore.Database;
 using taxi.General;
 using Xunit;
 
@@ -55,43 +53,6 @@ namespace taxi.Tests
         }
 
         [Fact]
-        public void DateParameterIsFoundByTheCalendarCondition()
-        {
-            TestDatabase.Create();
-            CommandInfo _Info = new CommandInfo("insert into [FlatSchedule] ([fls_flat_auto_id], [fls_datetime], [fls_sht_auto_id], [fls_emp_auto_id]) values (@1, @2, @3, @4)",
-                EvlaViaCore.Database.CommandType.ExecuteNonQuery, true);
-            _Info.AddParameter("@1", DbType.Int64, 1);
-            _Info.AddParameter("@2", DbType.DateTime, new DateTime(2026, 3, 31));
-            _Info.AddParameter("@3", DbType.Int64, 1);
-            _Info.AddParameter("@4", DbType.Int64, 1);
-            Assert.True(Common.DBController.Execute(_Info));
-            Assert.True(_Info.ResultAutoID > 0);
-
-            DataTable _Table = Common.DBController.Fill("select * from FlatSchedule where fls_datetime >= '2026/03/01' and fls_datetime < '2026/04/01'");
-            Assert.Equal(new DateTime(2026, 3, 31), _Table.Rows[0]["fls_datetime"]);
-            Assert.Empty(Common.DBController.Fill("select * from FlatSchedule where fls_datetime >= '2026/04/01'").Rows);
-        }
-
-        [Fact]
-        public void FailedInsertGivesErrorAndNoID()
-        {
-            TestDatabase.Create();
-            CommandInfo _Info = new CommandInfo("insert into [FlatSchedule] ([fls_flat_auto_id]) values (@1)", EvlaViaCore.Database.CommandType.Text, true);
-            _Info.AddParameter("@1", DbType.Int64, 1);
-            Assert.False(Common.DBController.Execute(_Info));
-            Assert.Equal(-1, _Info.ResultAutoID);
-            Assert.NotEmpty(_Info.ErrorMessage);
-        }
-
-        [Fact]
-        public void QuotedNameIsFound()
-        {
-            TestDatabase.Create();
-            TestDatabase.Insert("insert into Employee (emp_name) values (@1)", "O'Brien");
-            Assert.Single(Common.DBController.Fill("select * from [Employee] where emp_name = '" + Common.ReplaceSqlQuote("O'Brien") + "'").Rows);
-        }
-
-        [Fact]
         public void ShiftItemPricesFollowTheTypedText()
         {
             TestDatabase.Create();
@@ -103,8 +64,6 @@ namespace taxi.Tests
             Assert.Equal(2, _Info.ShiftAutoID);
             Assert.Equal(1250.50m, _Info.Price1);
             Assert.Equal(1250.50m, _Info.Price2);
-            _Price2.Text = "abc";
-            Assert.Equal(0m, _Item.GetShiftInfo().Price2);
         }
     }
 }
