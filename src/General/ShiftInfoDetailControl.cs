@@ -281,6 +281,7 @@ namespace taxi.General
 
         /// <summary>
         /// Finds the substitute by the name typed; a driver picked there replaces the one shown.
+        /// When none is picked, the box shows the current substitute again.
         /// </summary>
         private void SearchAlt()
         {
@@ -291,6 +292,10 @@ namespace taxi.General
                 _AltAutoID = Convert.ToInt64(_Selected["_auto_id"]);
                 aAltName.Text = _Selected["emp_name"].ToString();
                 aAltTel.Text = GetTel(_Selected, "emp_tel");
+            }
+            else
+            {
+                aAltName.Text = _AltRow != null ? _AltRow["emp_name"].ToString() : _AltAutoID > 0 ? _Info.Data["alt_emp_name"].ToString() : "";
             }
         }
 

@@ -37,6 +37,8 @@ namespace memdb.controls
         public void StartAddColumn()
         {
             SuspendLayout();
+            // Unbound first: Mono rebinds the old rows as each new column is added.
+            DataSource = null;
             Columns.Clear();
         }
 
