@@ -22,25 +22,14 @@ namespace DevExpress.XtraPrinting
     public enum TextAlignment { TopLeft, TopCenter, TopRight, MiddleLeft, MiddleRight, BottomRight }
 
     [Flags]
-    public enum BorderSide { None = 0, Top = 2 }
+    public enum BorderSide { Top = 2 }
 
-    /// <summary>Inner spacing of a control, in units of 1/dpi inch.</summary>
+    /// <summary>Inner spacing of a control, in 1/dpi inch. The text printing puts no spacing, so nothing is kept.</summary>
     public struct PaddingInfo
     {
-        public PaddingInfo(int left, int right, int top, int bottom, float dpi)
+        public PaddingInfo(int pLeft, int pRight, int pTop, int pBottom, float pDpi)
         {
-            Left = left;
-            Right = right;
-            Top = top;
-            Bottom = bottom;
-            Dpi = dpi;
         }
-
-        public int Left { get; set; }
-        public int Right { get; set; }
-        public int Top { get; set; }
-        public int Bottom { get; set; }
-        public float Dpi { get; set; }
     }
 }
 
@@ -85,30 +74,40 @@ namespace DevExpress.XtraReports.UI
         public string Version { get; set; }
         public event PrintEventHandler BeforePrint;
 
-        public void BeginInit() { }
+        public void BeginInit()
+        {
+        }
 
-        public void EndInit() { }
+        public void EndInit()
+        {
+        }
 
-        public void SuspendLayout() { }
+        public void SuspendLayout()
+        {
+        }
 
-        public void UpdateLayout() { }
+        public void UpdateLayout()
+        {
+        }
 
         /// <summary>Raises BeforePrint; false when a handler cancels the printing.</summary>
         internal bool RaiseBeforePrint()
         {
-            PrintEventArgs e = new PrintEventArgs();
-            if (BeforePrint != null) BeforePrint(this, e);
-            return !e.Cancel;
+            PrintEventArgs _Args = new PrintEventArgs();
+            if (BeforePrint != null)
+                BeforePrint(this, _Args);
+            return !_Args.Cancel;
         }
 
         /// <summary>The table whose rows the detail band repeats for, or null when there is none.</summary>
         internal DataTable GetDataTable()
         {
-            DataSet dataSet = DataSource as DataSet;
-            if (dataSet != null)
+            DataSet _DataSet = DataSource as DataSet;
+            if (_DataSet != null)
             {
-                if (!string.IsNullOrEmpty(DataMember) && dataSet.Tables.Contains(DataMember)) return dataSet.Tables[DataMember];
-                return dataSet.Tables.Count > 0 ? dataSet.Tables[0] : null;
+                if (!string.IsNullOrEmpty(DataMember) && _DataSet.Tables.Contains(DataMember))
+                    return _DataSet.Tables[DataMember];
+                return _DataSet.Tables.Count > 0 ? _DataSet.Tables[0] : null;
             }
             return DataSource as DataTable;
         }
@@ -129,20 +128,32 @@ namespace DevExpress.XtraReports.UI
     }
 
     /// <summary>Printed once per data row.</summary>
-    public class DetailBand : Band { }
+    public class DetailBand : Band
+    {
+    }
 
-    public class TopMarginBand : Band { }
+    public class TopMarginBand : Band
+    {
+    }
 
-    public class BottomMarginBand : Band { }
+    public class BottomMarginBand : Band
+    {
+    }
 
     /// <summary>Printed at the top of the (roll) page.</summary>
-    public class PageHeaderBand : Band { }
+    public class PageHeaderBand : Band
+    {
+    }
 
     /// <summary>Printed at the end of the (roll) page.</summary>
-    public class PageFooterBand : Band { }
+    public class PageFooterBand : Band
+    {
+    }
 
     /// <summary>Printed once after the last detail row (the report has no group fields).</summary>
-    public class GroupFooterBand : Band { }
+    public class GroupFooterBand : Band
+    {
+    }
 
     public class StylePriority
     {
@@ -180,8 +191,11 @@ namespace DevExpress.XtraReports.UI
             set { SizeF = new SizeF(value, SizeF.Height); }
         }
 
-        /// <summary>The text this control prints for the row (null outside the detail band), or null.</summary>
-        internal virtual string GetPrintText(DataTable table, DataRow row) { return null; }
+        /// <summary>The text this control prints for pRow (null outside the detail band), or null.</summary>
+        internal virtual string GetPrintText(DataTable pTable, DataRow pRow)
+        {
+            return null;
+        }
 
         /// <summary>Whether long lines wrap at the control's width.</summary>
         internal virtual bool WrapsText { get { return false; } }
@@ -206,31 +220,34 @@ namespace DevExpress.XtraReports.UI
 
         internal override bool WrapsText { get { return Multiline; } }
 
-        internal override string GetPrintText(DataTable table, DataRow row)
+        internal override string GetPrintText(DataTable pTable, DataRow pRow)
         {
-            XRBinding binding = DataBindings.FirstOrDefault(b => b.PropertyName == "Text");
-            if (binding == null) return Text;
-            if (Summary != null) return binding.FormatSum(table, Summary.FormatString);
-            if (row != null) return binding.Format(row);
+            XRBinding _Binding = DataBindings.FirstOrDefault(_Item => _Item.PropertyName == "Text");
+            if (_Binding == null)
+                return Text;
+            if (Summary != null)
+                return _Binding.FormatSum(pTable, Summary.FormatString);
+            if (pRow != null)
+                return _Binding.Format(pRow);
             return Text;
         }
     }
 
     /// <summary>A horizontal rule; it prints as a row of dashes.</summary>
-    public class XRLine : XRControl { }
+    public class XRLine : XRControl
+    {
+    }
 
-    /// <summary>Rich text, set as RTF or HTML; it prints as plain text and wraps at its width.</summary>
+    /// <summary>
+    /// Rich text. The RTF is only kept: the program's RTF is empty, and the HTML that the receipt
+    /// sets before every print replaces it. The HTML prints as plain text and wraps at its width.
+    /// </summary>
     public class XRRichText : XRControl, ISupportInitialize
     {
-        private string _Rtf;
         private string _Html;
         private string _PlainText = "";
 
-        public string SerializableRtfString
-        {
-            get { return _Rtf; }
-            set { _Rtf = value; _PlainText = RtfToText(value); }
-        }
+        public string SerializableRtfString { get; set; }
 
         public string Html
         {
@@ -238,147 +255,88 @@ namespace DevExpress.XtraReports.UI
             set { _Html = value; _PlainText = HtmlToText(value); }
         }
 
-        public void BeginInit() { }
+        public void BeginInit()
+        {
+        }
 
-        public void EndInit() { }
+        public void EndInit()
+        {
+        }
 
         internal override bool WrapsText { get { return true; } }
 
-        internal override string GetPrintText(DataTable table, DataRow row) { return _PlainText; }
-
-        /// <summary>Tags are dropped; br, and the ends of p, div, li, tr and headings, break lines.</summary>
-        private static string HtmlToText(string html)
+        internal override string GetPrintText(DataTable pTable, DataRow pRow)
         {
-            if (string.IsNullOrEmpty(html)) return "";
-            string text = Regex.Replace(html, @"<(script|style)\b.*?</\1\s*>", "", RegexOptions.Singleline | RegexOptions.IgnoreCase);
-            text = Regex.Replace(text, @"\s+", " ");
-            text = Regex.Replace(text, @"<br\s*/?>|</(p|div|li|tr|h[1-6])\s*>", "\n", RegexOptions.IgnoreCase);
-            text = WebUtility.HtmlDecode(Regex.Replace(text, "<[^>]*>", ""));
-            return string.Join("\n", text.Split('\n').Select(line => line.Trim(' '))).Trim('\n');
+            return _PlainText;
         }
 
-        /// <summary>The text of an RTF document: paragraphs become lines, font and colour tables and other destinations are skipped.</summary>
-        private static string RtfToText(string rtf)
+        /// <summary>
+        /// The text of what Common.ReplaceHTML makes: a div of encoded lines split by br. As in a
+        /// browser, runs of white space show as one space, and lines are trimmed.
+        /// </summary>
+        private static string HtmlToText(string pHtml)
         {
-            if (string.IsNullOrEmpty(rtf)) return "";
-            string[] skippedDestinations = { "fonttbl", "colortbl", "stylesheet", "info", "pict", "listtable", "listoverridetable", "rsidtbl", "generator", "themedata", "colorschememapping", "latentstyles", "datastore", "xmlnstbl", "header", "footer" };
-            StringBuilder text = new StringBuilder();
-            List<byte> bytes = new List<byte>();
-            Encoding encoding = Encoding.GetEncoding(28591); // Latin-1 until \ansicpg names the code page
-            Stack<bool> groups = new Stack<bool>();
-            bool skip = false;
-            int unicodeSkip = 1, pendingSkip = 0;
-            Action flush = () =>
-            {
-                if (bytes.Count > 0) text.Append(encoding.GetString(bytes.ToArray()));
-                bytes.Clear();
-            };
-            Action<char> append = c =>
-            {
-                if (skip) return;
-                if (pendingSkip > 0) { pendingSkip--; return; }
-                flush();
-                text.Append(c);
-            };
-            for (int i = 0; i < rtf.Length; i++)
-            {
-                char c = rtf[i];
-                if (c == '{') { groups.Push(skip); continue; }
-                if (c == '}') { flush(); skip = groups.Count > 0 && groups.Pop(); continue; }
-                if (c == '\r' || c == '\n') continue;
-                if (c != '\\' || i + 1 >= rtf.Length) { append(c); continue; }
-                char next = rtf[++i];
-                if (char.IsLetter(next))
-                {
-                    int start = i;
-                    while (i < rtf.Length && char.IsLetter(rtf[i])) i++;
-                    string word = rtf.Substring(start, i - start);
-                    int paramStart = i;
-                    if (i < rtf.Length && rtf[i] == '-') i++;
-                    while (i < rtf.Length && char.IsDigit(rtf[i])) i++;
-                    int param;
-                    bool hasParam = int.TryParse(rtf.Substring(paramStart, i - paramStart), out param);
-                    if (i >= rtf.Length || rtf[i] != ' ') i--;
-                    if (skip) continue;
-                    if (skippedDestinations.Contains(word)) skip = true;
-                    else if (word == "par" || word == "line" || word == "sect" || word == "page") append('\n');
-                    else if (word == "tab") append('\t');
-                    else if (word == "uc" && hasParam) unicodeSkip = param;
-                    else if (word == "u" && hasParam) { append((char)(param < 0 ? param + 65536 : param)); pendingSkip = unicodeSkip; }
-                    else if (word == "ansicpg" && hasParam)
-                    {
-                        try { encoding = Encoding.GetEncoding(param); }
-                        catch (Exception) { }
-                    }
-                }
-                else if (next == '\'' && i + 2 < rtf.Length)
-                {
-                    byte value = Convert.ToByte(rtf.Substring(i + 1, 2), 16);
-                    i += 2;
-                    if (skip) continue;
-                    if (pendingSkip > 0) pendingSkip--;
-                    else bytes.Add(value);
-                }
-                else if (next == '*') skip = true;
-                else if (next == '~') append(' ');
-                else if (next == '_') append('-');
-                else if (next == '\r' || next == '\n') append('\n');
-                else if (next == '\\' || next == '{' || next == '}') append(next);
-            }
-            flush();
-            return string.Join("\n", text.ToString().Split('\n').Select(line => line.TrimEnd())).Trim('\n');
+            if (string.IsNullOrEmpty(pHtml))
+                return "";
+            string _Text = Regex.Replace(pHtml, @"\s+", " ");
+            _Text = Regex.Replace(_Text, @"<br\s*/?>", "\n", RegexOptions.IgnoreCase);
+            _Text = WebUtility.HtmlDecode(Regex.Replace(_Text, @"</?div\b[^>]*>", "", RegexOptions.IgnoreCase));
+            return string.Join("\n", _Text.Split('\n').Select(_Line => _Line.Trim(' '))).Trim('\n');
         }
     }
 
     /// <summary>Binds a control property (always "Text" here) to a column of the report's rows.</summary>
     public class XRBinding
     {
-        public XRBinding(string propertyName, object dataSource, string dataMember)
-            : this(propertyName, dataSource, dataMember, null)
+        public XRBinding(string pPropertyName, object pDataSource, string pDataMember)
+            : this(pPropertyName, pDataSource, pDataMember, null)
         {
         }
 
-        public XRBinding(string propertyName, object dataSource, string dataMember, string formatString)
+        /// <summary>pDataSource is not kept: the rows are the report's own data.</summary>
+        public XRBinding(string pPropertyName, object pDataSource, string pDataMember, string pFormatString)
         {
-            PropertyName = propertyName;
-            DataSource = dataSource;
-            DataMember = dataMember;
-            FormatString = formatString;
+            PropertyName = pPropertyName;
+            DataMember = pDataMember;
+            FormatString = pFormatString;
         }
 
         public string PropertyName { get; private set; }
-        public object DataSource { get; private set; }
         public string DataMember { get; private set; }
         public string FormatString { get; private set; }
 
-        /// <summary>The bound column's name in table ("Table.column" is accepted), or null.</summary>
-        private string GetColumn(DataTable table)
+        /// <summary>The bound column's name in pTable ("Table.column" is accepted), or null.</summary>
+        private string GetColumn(DataTable pTable)
         {
-            if (table == null || string.IsNullOrEmpty(DataMember)) return null;
-            if (table.Columns.Contains(DataMember)) return DataMember;
-            string column = DataMember.Substring(DataMember.LastIndexOf('.') + 1);
-            return table.Columns.Contains(column) ? column : null;
+            if (pTable == null || string.IsNullOrEmpty(DataMember))
+                return null;
+            if (pTable.Columns.Contains(DataMember))
+                return DataMember;
+            string _Column = DataMember.Substring(DataMember.LastIndexOf('.') + 1);
+            return pTable.Columns.Contains(_Column) ? _Column : null;
         }
 
-        internal string Format(DataRow row)
+        internal string Format(DataRow pRow)
         {
-            string column = GetColumn(row.Table);
-            if (column == null) return "";
-            return string.Format(CultureInfo.CurrentCulture, FormatString ?? "{0}", row[column]);
+            string _Column = GetColumn(pRow.Table);
+            if (_Column == null)
+                return "";
+            return string.Format(CultureInfo.CurrentCulture, FormatString ?? "{0}", pRow[_Column]);
         }
 
-        internal string FormatSum(DataTable table, string summaryFormat)
+        internal string FormatSum(DataTable pTable, string pSummaryFormat)
         {
-            string column = GetColumn(table);
-            decimal sum = 0;
-            if (column != null)
+            string _Column = GetColumn(pTable);
+            decimal _Sum = 0;
+            if (_Column != null)
             {
-                foreach (DataRow row in table.Rows)
+                foreach (DataRow _Row in pTable.Rows)
                 {
-                    if (row.RowState != DataRowState.Deleted && !(row[column] is DBNull)) sum += Convert.ToDecimal(row[column], CultureInfo.CurrentCulture);
+                    if (_Row.RowState != DataRowState.Deleted && !(_Row[_Column] is DBNull))
+                        _Sum += Convert.ToDecimal(_Row[_Column], CultureInfo.CurrentCulture);
                 }
             }
-            return string.Format(CultureInfo.CurrentCulture, summaryFormat ?? FormatString ?? "{0}", sum);
+            return string.Format(CultureInfo.CurrentCulture, pSummaryFormat ?? FormatString ?? "{0}", _Sum);
         }
     }
 
@@ -409,7 +367,9 @@ namespace DevExpress.XtraReports.UI
         public float WidthF { get; set; }
     }
 
-    public class XRCrossBandBox : XRCrossBandControl { }
+    public class XRCrossBandBox : XRCrossBandControl
+    {
+    }
 
     /// <summary>
     /// Stands in for the printer. Print() raises BeforePrint, lays the report out as text with the
@@ -426,58 +386,64 @@ namespace DevExpress.XtraReports.UI
         private const float ColumnsPerUnit = 16f / 100f;
         private readonly XtraReport _Report;
 
-        public ReportPrintTool(XtraReport report)
+        public ReportPrintTool(XtraReport pReport)
         {
-            _Report = report;
+            _Report = pReport;
         }
 
         public void Print()
         {
-            if (!_Report.RaiseBeforePrint()) return;
-            List<string> lines = new List<string>();
-            DataTable table = _Report.GetDataTable();
-            PrintBands<TopMarginBand>(lines, table, null);
-            PrintBands<PageHeaderBand>(lines, table, null);
-            if (table == null) PrintBands<DetailBand>(lines, null, null);
+            if (!_Report.RaiseBeforePrint())
+                return;
+            List<string> _Lines = new List<string>();
+            DataTable _Table = _Report.GetDataTable();
+            PrintBands<TopMarginBand>(_Lines, _Table, null);
+            PrintBands<PageHeaderBand>(_Lines, _Table, null);
+            if (_Table == null)
+                PrintBands<DetailBand>(_Lines, null, null);
             else
             {
-                foreach (DataRow row in table.Rows)
+                foreach (DataRow _Row in _Table.Rows)
                 {
-                    if (row.RowState != DataRowState.Deleted) PrintBands<DetailBand>(lines, table, row);
+                    if (_Row.RowState != DataRowState.Deleted)
+                        PrintBands<DetailBand>(_Lines, _Table, _Row);
                 }
             }
-            PrintBands<GroupFooterBand>(lines, table, null);
-            PrintBands<PageFooterBand>(lines, table, null);
-            PrintBands<BottomMarginBand>(lines, table, null);
+            PrintBands<GroupFooterBand>(_Lines, _Table, null);
+            PrintBands<PageFooterBand>(_Lines, _Table, null);
+            PrintBands<BottomMarginBand>(_Lines, _Table, null);
 
-            string printer = string.IsNullOrEmpty(_Report.PrinterName) ? "default" : _Report.PrinterName;
-            string name = new string(printer.Select(c => char.IsLetterOrDigit(c) || c == '-' || c == '_' || c == '.' || c == ' ' ? c : '_').ToArray());
-            string path = Path.Combine(Path.GetTempPath(), name + ".txt");
-            File.WriteAllLines(path, lines, new UTF8Encoding(false));
-            Console.WriteLine("Printed the report for printer \"{0}\" to {1}", printer, path);
+            string _Printer = string.IsNullOrEmpty(_Report.PrinterName) ? "default" : _Report.PrinterName;
+            string _Name = new string(_Printer.Select(_Char => char.IsLetterOrDigit(_Char) || _Char == '-' || _Char == '_' || _Char == '.' || _Char == ' ' ? _Char : '_').ToArray());
+            string _Path = Path.Combine(Path.GetTempPath(), _Name + ".txt");
+            File.WriteAllLines(_Path, _Lines, new UTF8Encoding(false));
+            Console.WriteLine("Printed the report for printer \"{0}\" to {1}", _Printer, _Path);
         }
 
-        public void Dispose() { }
-
-        private void PrintBands<T>(List<string> lines, DataTable table, DataRow row) where T : Band
+        public void Dispose()
         {
-            foreach (T band in _Report.Bands.OfType<T>())
+        }
+
+        private void PrintBands<T>(List<string> pLines, DataTable pTable, DataRow pRow) where T : Band
+        {
+            foreach (T _Band in _Report.Bands.OfType<T>())
             {
-                List<XRControl> controls = band.Controls.OrderBy(c => c.LocationFloat.Y).ThenBy(c => c.LocationFloat.X).ToList();
+                List<XRControl> _Controls = _Band.Controls.OrderBy(_Control => _Control.LocationFloat.Y).ThenBy(_Control => _Control.LocationFloat.X).ToList();
                 int i = 0;
-                while (i < controls.Count)
+                while (i < _Controls.Count)
                 {
-                    float limit = controls[i].LocationFloat.Y + Math.Max(1f, controls[i].SizeF.Height / 2);
-                    List<XRControl> rowControls = new List<XRControl>();
-                    while (i < controls.Count && controls[i].LocationFloat.Y < limit) rowControls.Add(controls[i++]);
-                    PrintRow(lines, rowControls.OrderBy(c => c.LocationFloat.X).ToList(), table, row);
+                    float _Limit = _Controls[i].LocationFloat.Y + Math.Max(1f, _Controls[i].SizeF.Height / 2);
+                    List<XRControl> _RowControls = new List<XRControl>();
+                    while (i < _Controls.Count && _Controls[i].LocationFloat.Y < _Limit)
+                        _RowControls.Add(_Controls[i++]);
+                    PrintRow(pLines, _RowControls.OrderBy(_Control => _Control.LocationFloat.X).ToList(), pTable, pRow);
                 }
             }
         }
 
-        private static int ToColumn(float units)
+        private static int ToColumn(float pUnits)
         {
-            return (int)Math.Round(units * ColumnsPerUnit);
+            return (int)Math.Round(pUnits * ColumnsPerUnit);
         }
 
         /// <summary>A control's printed lines, placed at its columns.</summary>
@@ -489,82 +455,93 @@ namespace DevExpress.XtraReports.UI
             public List<string> Lines;
         }
 
-        private static void PrintRow(List<string> lines, List<XRControl> controls, DataTable table, DataRow row)
+        private static void PrintRow(List<string> pLines, List<XRControl> pControls, DataTable pTable, DataRow pRow)
         {
-            List<Placed> rules = new List<Placed>();
-            List<Placed> texts = new List<Placed>();
-            foreach (XRControl control in controls)
+            List<Placed> _Rules = new List<Placed>();
+            List<Placed> _Texts = new List<Placed>();
+            foreach (XRControl _Control in pControls)
             {
-                int start = ToColumn(control.LocationFloat.X);
-                int width = Math.Max(1, ToColumn(control.LocationFloat.X + control.SizeF.Width) - start);
-                XRLabel label = control as XRLabel;
-                if (label != null && (label.Borders & BorderSide.Top) != 0)
+                int _Start = ToColumn(_Control.LocationFloat.X);
+                int _Width = Math.Max(1, ToColumn(_Control.LocationFloat.X + _Control.SizeF.Width) - _Start);
+                XRLabel _Label = _Control as XRLabel;
+                if (_Label != null && (_Label.Borders & BorderSide.Top) != 0)
                 {
-                    rules.Add(new Placed { Start = start, Width = width, Alignment = -1, Lines = new List<string> { new string('-', width) } });
+                    _Rules.Add(new Placed { Start = _Start, Width = _Width, Alignment = -1, Lines = new List<string> { new string('-', _Width) } });
                 }
-                if (control is XRLine)
+                if (_Control is XRLine)
                 {
-                    texts.Add(new Placed { Start = start, Width = width, Alignment = -1, Lines = new List<string> { new string('-', width) } });
+                    _Texts.Add(new Placed { Start = _Start, Width = _Width, Alignment = -1, Lines = new List<string> { new string('-', _Width) } });
                     continue;
                 }
-                string text = control.GetPrintText(table, row);
-                if (string.IsNullOrEmpty(text)) continue;
-                IEnumerable<string> split = text.Replace("\r\n", "\n").Split('\n');
-                if (control.WrapsText) split = split.SelectMany(line => Wrap(line, width));
-                TextAlignment alignment = control.TextAlignment;
-                int align = alignment == TextAlignment.TopCenter ? 0
-                    : (alignment == TextAlignment.TopRight || alignment == TextAlignment.MiddleRight || alignment == TextAlignment.BottomRight) ? 1 : -1;
-                texts.Add(new Placed { Start = start, Width = width, Alignment = align, Lines = split.ToList() });
+                string _Text = _Control.GetPrintText(pTable, pRow);
+                if (string.IsNullOrEmpty(_Text))
+                    continue;
+                IEnumerable<string> _Split = _Text.Replace("\r\n", "\n").Split('\n');
+                if (_Control.WrapsText)
+                    _Split = _Split.SelectMany(_Line => Wrap(_Line, _Width));
+                TextAlignment _Alignment = _Control.TextAlignment;
+                int _Align = _Alignment == TextAlignment.TopCenter ? 0
+                    : (_Alignment == TextAlignment.TopRight || _Alignment == TextAlignment.MiddleRight || _Alignment == TextAlignment.BottomRight) ? 1 : -1;
+                _Texts.Add(new Placed { Start = _Start, Width = _Width, Alignment = _Align, Lines = _Split.ToList() });
             }
-            if (texts.Count == 0) return;
-            if (rules.Count > 0) lines.Add(ComposeLine(rules, 0));
-            int count = texts.Max(p => p.Lines.Count);
-            for (int i = 0; i < count; i++) lines.Add(ComposeLine(texts, i));
+            if (_Texts.Count == 0)
+                return;
+            if (_Rules.Count > 0)
+                pLines.Add(ComposeLine(_Rules, 0));
+            int _Count = _Texts.Max(_Placed => _Placed.Lines.Count);
+            for (int i = 0; i < _Count; i++)
+                pLines.Add(ComposeLine(_Texts, i));
         }
 
-        private static string ComposeLine(List<Placed> placed, int index)
+        private static string ComposeLine(List<Placed> pPlaced, int pIndex)
         {
-            StringBuilder line = new StringBuilder();
-            int cursor = 0;
-            foreach (Placed p in placed)
+            StringBuilder _Line = new StringBuilder();
+            int _Cursor = 0;
+            foreach (Placed _Placed in pPlaced)
             {
-                if (index >= p.Lines.Count || p.Lines[index].Length == 0) continue;
-                string text = p.Lines[index];
-                int width = WidthOf(text);
-                int position = p.Alignment < 0 ? p.Start : p.Alignment == 0 ? p.Start + (p.Width - width) / 2 : p.Start + p.Width - width;
-                position = Math.Max(position, line.Length == 0 ? 0 : cursor + 1);
-                line.Append(' ', position - cursor).Append(text);
-                cursor = position + width;
+                if (pIndex >= _Placed.Lines.Count || _Placed.Lines[pIndex].Length == 0)
+                    continue;
+                string _Text = _Placed.Lines[pIndex];
+                int _Width = WidthOf(_Text);
+                int _Position = _Placed.Alignment < 0 ? _Placed.Start : _Placed.Alignment == 0 ? _Placed.Start + (_Placed.Width - _Width) / 2 : _Placed.Start + _Placed.Width - _Width;
+                _Position = Math.Max(_Position, _Line.Length == 0 ? 0 : _Cursor + 1);
+                _Line.Append(' ', _Position - _Cursor).Append(_Text);
+                _Cursor = _Position + _Width;
             }
-            return line.ToString().TrimEnd();
+            return _Line.ToString().TrimEnd();
         }
 
-        private static IEnumerable<string> Wrap(string line, int width)
+        private static IEnumerable<string> Wrap(string pLine, int pWidth)
         {
-            while (WidthOf(line) > width)
+            string _Rest = pLine;
+            while (WidthOf(_Rest) > pWidth)
             {
-                int cut = 0, used = 0;
-                while (used + WidthOf(line[cut]) <= width) used += WidthOf(line[cut++]);
-                int space = line.LastIndexOf(' ', cut);
-                if (space > 0) cut = space;
-                if (cut == 0) cut = 1;
-                yield return line.Substring(0, cut).TrimEnd(' ');
-                line = line.Substring(cut).TrimStart(' ');
+                int _Cut = 0;
+                int _Used = 0;
+                while (_Used + WidthOf(_Rest[_Cut]) <= pWidth)
+                    _Used += WidthOf(_Rest[_Cut++]);
+                int _Space = _Rest.LastIndexOf(' ', _Cut);
+                if (_Space > 0)
+                    _Cut = _Space;
+                if (_Cut == 0)
+                    _Cut = 1;
+                yield return _Rest.Substring(0, _Cut).TrimEnd(' ');
+                _Rest = _Rest.Substring(_Cut).TrimStart(' ');
             }
-            yield return line;
+            yield return _Rest;
         }
 
-        private static int WidthOf(string text)
+        private static int WidthOf(string pText)
         {
-            return text.Sum(c => WidthOf(c));
+            return pText.Sum(_Char => WidthOf(_Char));
         }
 
         /// <summary>Columns a character takes: two for CJK and full-width forms.</summary>
-        private static int WidthOf(char c)
+        private static int WidthOf(char pChar)
         {
-            bool wide = (c >= 0x1100 && c <= 0x115F) || (c >= 0x2E80 && c <= 0xA4CF) || (c >= 0xAC00 && c <= 0xD7A3)
-                || (c >= 0xF900 && c <= 0xFAFF) || (c >= 0xFE30 && c <= 0xFE4F) || (c >= 0xFF00 && c <= 0xFF60) || (c >= 0xFFE0 && c <= 0xFFE6);
-            return wide ? 2 : 1;
+            bool _Wide = (pChar >= 0x1100 && pChar <= 0x115F) || (pChar >= 0x2E80 && pChar <= 0xA4CF) || (pChar >= 0xAC00 && pChar <= 0xD7A3)
+                || (pChar >= 0xF900 && pChar <= 0xFAFF) || (pChar >= 0xFE30 && pChar <= 0xFE4F) || (pChar >= 0xFF00 && pChar <= 0xFF60) || (pChar >= 0xFFE0 && pChar <= 0xFFE6);
+            return _Wide ? 2 : 1;
         }
     }
 }

@@ -320,13 +320,9 @@ namespace DevExpress.Spreadsheet
         {
             _Data.SetAllSides(pColor, pStyle);
         }
-        public void SetOutsideBorders(Color pColor, BorderLineStyle pStyle)
-        {
-            _Data.SetAllSides(pColor, pStyle);
-        }
     }
 
-    /// Borders of a range: every cell edge, or only the outer edge of the range.
+    /// Borders of a range: only the outer edge of the range.
     public class RangeBorders
     {
         private readonly Range _Range;
@@ -334,11 +330,6 @@ namespace DevExpress.Spreadsheet
         internal RangeBorders(Range pRange)
         {
             _Range = pRange;
-        }
-        public void SetAllBorders(Color pColor, BorderLineStyle pStyle)
-        {
-            foreach (Cell _Cell in _Range.AllCells())
-                _Cell.Own.SetAllSides(pColor, pStyle);
         }
         public void SetOutsideBorders(Color pColor, BorderLineStyle pStyle)
         {
@@ -774,10 +765,6 @@ namespace DevExpress.Spreadsheet
             foreach (Cell _Cell in AllCells())
                 _Cell.Own.CopySetFrom(pFormatting.Data);
         }
-        public override string ToString()
-        {
-            return string.Format("R{0}C{1}:R{2}C{3}", TopRowIndex, LeftColumnIndex, BottomRowIndex, RightColumnIndex);
-        }
 
         internal IEnumerable<Cell> AllCells()
         {
@@ -829,11 +816,10 @@ namespace DevExpress.Spreadsheet
         internal int AreaColumns = -1;
         internal int AreaRows = -1;
 
-        internal Worksheet(Workbook pBook, int pIndex, string pName)
+        internal Worksheet(Workbook pBook, int pIndex)
         {
             Workbook = pBook;
             Index = pIndex;
-            Name = pName;
             Cells = new CellCollection(this);
             Rows = new RowCollection(this);
             Columns = new ColumnCollection(this);
@@ -841,7 +827,6 @@ namespace DevExpress.Spreadsheet
         }
         internal Workbook Workbook { get; private set; }
         public int Index { get; private set; }
-        public string Name { get; private set; }
         public CellCollection Cells { get; private set; }
         public RowCollection Rows { get; private set; }
         public ColumnCollection Columns { get; private set; }

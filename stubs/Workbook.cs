@@ -2,7 +2,6 @@
 // calls the program makes, not from the vendor's code. It holds the styles and the worksheets, and
 // LoadDocument reads .xlsx/.xls files through ExcelDataReader into the same Worksheet/Cell model.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using ExcelDataReader;
@@ -17,7 +16,7 @@ namespace DevExpress.Spreadsheet
         {
             Styles = new StyleCollection(this);
             Worksheets = new WorksheetCollection(_Sheets);
-            _Sheets.Add(new Worksheet(this, 0, "Sheet1"));
+            _Sheets.Add(new Worksheet(this, 0));
         }
         public StyleCollection Styles { get; private set; }
         public WorksheetCollection Worksheets { get; private set; }
@@ -32,7 +31,7 @@ namespace DevExpress.Spreadsheet
             {
                 do
                 {
-                    Worksheet _Sheet = new Worksheet(this, _Loaded.Count, _Reader.Name ?? "Sheet" + (_Loaded.Count + 1));
+                    Worksheet _Sheet = new Worksheet(this, _Loaded.Count);
                     int _Row = 0;
                     while (_Reader.Read())
                     {
@@ -50,7 +49,7 @@ namespace DevExpress.Spreadsheet
             _Sheets.Clear();
             _Sheets.AddRange(_Loaded);
             if (_Sheets.Count == 0)
-                _Sheets.Add(new Worksheet(this, 0, "Sheet1"));
+                _Sheets.Add(new Worksheet(this, 0));
             OnChanged();
         }
         public void Dispose()
@@ -87,7 +86,7 @@ namespace DevExpress.Spreadsheet
         }
     }
 
-    public class WorksheetCollection : IEnumerable<Worksheet>
+    public class WorksheetCollection
     {
         private readonly List<Worksheet> _Sheets;
 
@@ -98,18 +97,6 @@ namespace DevExpress.Spreadsheet
         public Worksheet this[int pIndex]
         {
             get { return _Sheets[pIndex]; }
-        }
-        public int Count
-        {
-            get { return _Sheets.Count; }
-        }
-        public IEnumerator<Worksheet> GetEnumerator()
-        {
-            return _Sheets.GetEnumerator();
-        }
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
         }
     }
 }

@@ -19,7 +19,6 @@ namespace EvlaViaCore.Database
     public class CommandInfo
     {
         public string Sql = "";
-        public CommandType Type = CommandType.Text;
         public bool ReturnAutoID = false;
         public List<DbParameter> ParameterList = new List<DbParameter>();
         public int AffectedCount = 0;
@@ -29,10 +28,12 @@ namespace EvlaViaCore.Database
         public long ResultAutoID = -1;
         public string ErrorMessage = "";
 
+        /// <summary>
+        /// pType is not kept: Fill or Execute, whichever runs the command, says what it does.
+        /// </summary>
         public CommandInfo(string pSql, CommandType pType, bool pReturnAutoID)
         {
             Sql = pSql;
-            Type = pType;
             ReturnAutoID = pReturnAutoID;
         }
     }

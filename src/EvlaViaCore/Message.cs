@@ -1,3 +1,4 @@
+// The maker's message type, with the values the program's calls name.
 namespace EvlaViaCore.General.Message
 {
     /// <summary>

@@ -17,9 +17,9 @@ namespace taxi.Master
         /// One match is taken at once, so Enter on a typed code loads that driver. Several matches
         /// are listed under pCaption to pick one (double-click or 選擇 F2; 關閉 F12 cancels).
         /// Returns true with pSelected set when a driver is taken, false when nothing matches or the
-        /// list is cancelled. p7 is passed only as false and changes nothing here.
+        /// list is cancelled. The callers pass pMultiSelect as false: one driver is picked.
         /// </summary>
-        public static bool OnShowSearchResult(string pCaption, string pCode, string pRef, string pID, string pName, ref DataRow pSelected, bool p7)
+        public static bool OnShowSearchResult(string pCaption, string pCode, string pRef, string pID, string pName, ref DataRow pSelected, bool pMultiSelect)
         {
             string[] _Fields = { "emp_code", "emp_ref", "emp_id", "emp_name" };
             string[] _Values = { pCode, pRef, pID, pName };
