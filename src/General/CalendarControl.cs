@@ -188,6 +188,10 @@ namespace taxi.General
         public CalendarControl()
         {
             InitializeComponent();
+            // Autoscaled to a lower font than designed, the 32-px strip shrinks until its pages are
+            // 0 px high, and Mono then shows a reselected page at the size it was created with,
+            // over the tab headers.
+            aFilterTab.MinimumSize = new Size(0, 32);
             this.Loading = false;
 
             /* ******************************* */
