@@ -1706,8 +1706,9 @@ namespace taxi.General
                 // a 24-pixel cell gets a 14-pixel bar. The HasKey bar sits at +8 so both can show
                 // side by side.
                 _PaintRect = new Rectangle(e.FillBounds.Left + 3, e.FillBounds.Top + 5, 5, e.FillBounds.Height - 10);
-                e.Graphics.FillRectangle(new SolidBrush(_PaidBackColor), _PaintRect);
-                e.Graphics.DrawRectangle(new Pen(Color.Black), _PaintRect);
+                using (SolidBrush _Brush = new SolidBrush(_PaidBackColor))
+                    e.Graphics.FillRectangle(_Brush, _PaintRect);
+                e.Graphics.DrawRectangle(Pens.Black, _PaintRect);
                 e.Handled = true;
             }
             if (e.Cell.Tag is CellInfo && _EmployeeFlatDataView != null)
@@ -1720,8 +1721,9 @@ namespace taxi.General
                         e.DrawDefault();
                     }
                     _PaintRect = new Rectangle(e.FillBounds.Left + 8, e.FillBounds.Top + 5, 5, e.FillBounds.Height - 10);
-                    e.Graphics.FillRectangle(new SolidBrush(_NoKeyBackColor), _PaintRect);
-                    e.Graphics.DrawRectangle(new Pen(Color.Black), _PaintRect);
+                    using (SolidBrush _Brush = new SolidBrush(_NoKeyBackColor))
+                        e.Graphics.FillRectangle(_Brush, _PaintRect);
+                    e.Graphics.DrawRectangle(Pens.Black, _PaintRect);
                     e.Handled = true;
                 }
             }
@@ -1881,8 +1883,8 @@ namespace taxi.General
                 int _Find = _HolidayDataView.Find(e.Date);
                 if (_Find >= 0)
                 {
-                    e.Cache.FillRectangle(new SolidBrush(Color.Red), e.Bounds);
-                    e.Graphics.DrawString(e.Date.Day.ToString(), e.Style.Font, new SolidBrush(Color.White), e.Bounds, _Format);
+                    e.Cache.FillRectangle(Brushes.Red, e.Bounds);
+                    e.Graphics.DrawString(e.Date.Day.ToString(), e.Style.Font, Brushes.White, e.Bounds, _Format);
                     e.Handled = true;
                 }
             }
@@ -1892,11 +1894,13 @@ namespace taxi.General
                 if (_Date == e.Date.Date)
                 {
                     DevExpress.Utils.Drawing.ObjectPainter.DrawObject(e.Cache, DevExpress.Skins.SkinElementPainter.Default, e.BackgroundElementInfo);
-                    e.Graphics.DrawString(e.Date.Day.ToString(), e.Style.Font, new SolidBrush(e.Style.ForeColor), e.Bounds, _Format);
-                    e.Cache.DrawRectangle(new Pen(Color.Blue, 1), e.Bounds);
+                    using (SolidBrush _Brush = new SolidBrush(e.Style.ForeColor))
+                        e.Graphics.DrawString(e.Date.Day.ToString(), e.Style.Font, _Brush, e.Bounds, _Format);
+                    e.Cache.DrawRectangle(Pens.Blue, e.Bounds);
                     e.Handled = true;
                 }
             }
+            _Format.Dispose();
         }
         public void GetCellEmployee(Cell pCell, ref long pEmployeeAutoID, ref string pEmployeeName)
         {

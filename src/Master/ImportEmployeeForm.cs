@@ -157,6 +157,11 @@ namespace taxi.Master
             // with its ShiftPrice rows stays saved even when the employee insert below fails. The
             // returned commands are not executed yet and still lack @1.
             List<CommandInfo> list = this.AddShift(pDataRow, ref pShiftAutoID);
+            if (pShiftAutoID <= -1L)
+            {
+                pMessage = "未能匯入，未能新增更期類別。";
+                return false;
+            }
             // The area is matched by name. A missing area is added as a new listing with the name
             // used for both of its first two values.
             long listingsAutoID = Helper.GetListingsAutoID(pDataRow["area"].ToString(), ListingType.AreaType);
@@ -204,15 +209,17 @@ namespace taxi.Master
                     _AutoID = _Info.ResultAutoID;
                     // Each pending EmployeeShift command gets @1 set to the new employee's auto id
                     // only now, because that id exists only after the Employee insert. Both the
-                    // morning and the night command are run in list order.
+                    // morning and the night command are run in list order; a failed one throws to
+                    // the catch below.
                     list.ForEach(delegate(CommandInfo pInfo)
                     {
                         pInfo.AddParameter("@1", DbType.Int64, _AutoID);
                         bool res = Common.DBController.Execute(pInfo);
+                        if (!res) throw new Exception(pInfo.ErrorMessage);
                     });
                 }
-                // Success is reported once the employee row has an auto id. The EmployeeShift
-                // execute results do not change the message.
+                // Success is reported once the employee row has an auto id and its EmployeeShift
+                // rows are saved.
                 if (_AutoID > -1L)
                 {
                     pMessage = "成功匯入。";
@@ -224,6 +231,7 @@ namespace taxi.Master
                 // Any exception during the employee or shift inserts becomes the row's status
                 // text, and the row counts as not imported.
                 pMessage = "未能匯入，" + exception.Message;
+                flag = false;
             }
             return flag;
         }
