@@ -36,21 +36,21 @@ namespace taxi.Master
         /// </summary>
         private List<CommandInfo> AddShift(DataRow pDataRow, ref long pShiftAutoID)
         {
-            List<CommandInfo> list = new List<CommandInfo>();
+            List<CommandInfo> _CommandList = new List<CommandInfo>();
             // The shift name is formatted into the SQL text, so quotes in it go through
             // Common.ReplaceSqlQuote first. An existing shift with this exact name is reused.
-            DataTable table = Common.DBController.Fill(string.Format("select * from [Shift] where shi_name = '{0}'", Common.ReplaceSqlQuote(new object[] { pDataRow["shift"].ToString() })));
-            if (table.Rows.Count > 0)
+            DataTable _Table = Common.DBController.Fill(string.Format("select * from [Shift] where shi_name = '{0}'", Common.ReplaceSqlQuote(pDataRow["shift"].ToString())));
+            if (_Table.Rows.Count > 0)
             {
-                pShiftAutoID = Convert.ToInt64(table.Rows[0]["_auto_id"]);
+                pShiftAutoID = Convert.ToInt64(_Table.Rows[0]["_auto_id"]);
             }
             else
             {
                 pShiftAutoID = this.SaveShift(pDataRow);
             }
-            list.Add(this.InsertEmployeeShiftItem(pDataRow, pShiftAutoID, ShiftType.Morning));
-            list.Add(this.InsertEmployeeShiftItem(pDataRow, pShiftAutoID, ShiftType.Night));
-            return list;
+            _CommandList.Add(this.InsertEmployeeShiftItem(pDataRow, pShiftAutoID, ShiftType.Morning));
+            _CommandList.Add(this.InsertEmployeeShiftItem(pDataRow, pShiftAutoID, ShiftType.Night));
+            return _CommandList;
         }
 
         /// <summary>
@@ -64,8 +64,8 @@ namespace taxi.Master
             // Stays -1 when the insert fails or returns no auto id. In that case no ShiftPrice
             // rows are written.
             long shiftAutoID = -1L;
-            string str = "INSERT INTO [Shift]\r\n                                ([shi_index]\r\n                               ,[shi_code]\r\n                               ,[shi_name]\r\n                               ,[shi_remark])\r\n                             VALUES\r\n                                   (@1\r\n                                   ,@2\r\n                                   ,@3\r\n                                   ,@4\r\n                                   )";
-            CommandInfo _Info = new CommandInfo(str, EvlaViaCore.Database.CommandType.Text, true);
+            string _Sql = "INSERT INTO [Shift]\r\n                                ([shi_index]\r\n                               ,[shi_code]\r\n                               ,[shi_name]\r\n                               ,[shi_remark])\r\n                             VALUES\r\n                                   (@1\r\n                                   ,@2\r\n                                   ,@3\r\n                                   ,@4\r\n                                   )";
+            CommandInfo _Info = new CommandInfo(_Sql, EvlaViaCore.Database.CommandType.Text, true);
             _Info.AddParameter("@1", DbType.Int32, 0);
             _Info.AddParameter("@2", DbType.String, pDataRow["shift"].ToString());
             _Info.AddParameter("@3", DbType.String, pDataRow["shift"].ToString());
@@ -141,14 +141,14 @@ namespace taxi.Master
         /// </summary>
         protected override bool ImportRow(object pRow, DataRow pDataRow, ref string pMessage)
         {
-            bool flag = false;
+            bool _Result = false;
             long _AutoID = -1L;
-            long pShiftAutoID = -1L;
+            long _ShiftAutoID = -1L;
             // The duplicate check matches the exact name. A match rejects the row before any
             // shift, area or employee row is written.
-            DataTable table = Common.DBController.Fill(string.Format("select * from [Employee] where emp_name = '{0}'", Common.ReplaceSqlQuote(new object[] { pDataRow["name"].ToString() })));
+            DataTable _Table = Common.DBController.Fill(string.Format("select * from [Employee] where emp_name = '{0}'", Common.ReplaceSqlQuote(pDataRow["name"].ToString())));
             CommandInfo _Info = null;
-            if (table.Rows.Count > 0)
+            if (_Table.Rows.Count > 0)
             {
                 pMessage = "未能匯入，司機名稱已存在。";
                 return false;
@@ -156,8 +156,8 @@ namespace taxi.Master
             // Shift rows are resolved or created here, before the employee insert, so a new Shift
             // with its ShiftPrice rows stays saved even when the employee insert below fails. The
             // returned commands are not executed yet and still lack @1.
-            List<CommandInfo> list = this.AddShift(pDataRow, ref pShiftAutoID);
-            if (pShiftAutoID <= -1L)
+            List<CommandInfo> _CommandList = this.AddShift(pDataRow, ref _ShiftAutoID);
+            if (_ShiftAutoID <= -1L)
             {
                 pMessage = "未能匯入，未能新增更期類別。";
                 return false;
@@ -167,12 +167,12 @@ namespace taxi.Master
             long listingsAutoID = Helper.GetListingsAutoID(pDataRow["area"].ToString(), ListingType.AreaType);
             if (listingsAutoID <= -1L)
             {
-                listingsAutoID = Helper.AddListing(pDataRow["area"].ToString(), pDataRow["area"].ToString(), 0, 6);
+                listingsAutoID = Helper.AddListing(pDataRow["area"].ToString(), pDataRow["area"].ToString(), 0, (int)ListingType.AreaType);
             }
             try
             {
-                string str = "INSERT INTO [Employee]\r\n                                           ([emp_code]\r\n                                           ,[emp_name]\r\n                                           ,[emp_othername]\r\n                                           ,[emp_othername2]\r\n                                           ,[emp_tel1]\r\n                                           ,[emp_tel2]\r\n                                           ,[emp_tel3]\r\n                                           ,[emp_email1]\r\n                                           ,[emp_email2]\r\n                                           ,[emp_email3]\r\n                                           ,[emp_address]\r\n                                           ,[emp_remark]\r\n                                           ,[emp_sex]\r\n                                           ,[emp_dob]\r\n                                           ,[emp_id]\r\n                                           ,[emp_license1]\r\n                                           ,[emp_license2]\r\n                                           ,[emp_ref]\r\n                                           ,[emp_shi_auto_id]\r\n                                           ,[emp_enabled]\r\n                                            ,[emp_haskey]\r\n                                            ,[emp_area_auto_id])\r\n                                     VALUES\r\n                                           (@1\r\n                                           ,@2\r\n                                           ,@3\r\n                                           ,@4\r\n                                           ,@5\r\n                                           ,@6\r\n                                           ,@7\r\n                                           ,@8\r\n                                           ,@9\r\n                                           ,@10\r\n                                           ,@11\r\n                                           ,@12\r\n                                           ,@13\r\n                                           ,@14\r\n                                           ,@15\r\n                                           ,@16\r\n                                           ,@17\r\n                                           ,@18\r\n                                           ,@19\r\n                                           ,@20\r\n                                            ,@21\r\n                                            ,@22)";
-                _Info = new CommandInfo(str, EvlaViaCore.Database.CommandType.Text, true);
+                string _Sql = "INSERT INTO [Employee]\r\n                                           ([emp_code]\r\n                                           ,[emp_name]\r\n                                           ,[emp_othername]\r\n                                           ,[emp_othername2]\r\n                                           ,[emp_tel1]\r\n                                           ,[emp_tel2]\r\n                                           ,[emp_tel3]\r\n                                           ,[emp_email1]\r\n                                           ,[emp_email2]\r\n                                           ,[emp_email3]\r\n                                           ,[emp_address]\r\n                                           ,[emp_remark]\r\n                                           ,[emp_sex]\r\n                                           ,[emp_dob]\r\n                                           ,[emp_id]\r\n                                           ,[emp_license1]\r\n                                           ,[emp_license2]\r\n                                           ,[emp_ref]\r\n                                           ,[emp_shi_auto_id]\r\n                                           ,[emp_enabled]\r\n                                            ,[emp_haskey]\r\n                                            ,[emp_area_auto_id])\r\n                                     VALUES\r\n                                           (@1\r\n                                           ,@2\r\n                                           ,@3\r\n                                           ,@4\r\n                                           ,@5\r\n                                           ,@6\r\n                                           ,@7\r\n                                           ,@8\r\n                                           ,@9\r\n                                           ,@10\r\n                                           ,@11\r\n                                           ,@12\r\n                                           ,@13\r\n                                           ,@14\r\n                                           ,@15\r\n                                           ,@16\r\n                                           ,@17\r\n                                           ,@18\r\n                                           ,@19\r\n                                           ,@20\r\n                                            ,@21\r\n                                            ,@22)";
+                _Info = new CommandInfo(_Sql, EvlaViaCore.Database.CommandType.Text, true);
                 string employeeCode = Common.GetEmployeeCode(false, false);
                 _Info.AddParameter("@1", DbType.String, employeeCode);
                 _Info.AddParameter("@2", DbType.String, pDataRow["name"].ToString());
@@ -197,25 +197,24 @@ namespace taxi.Master
                 _Info.AddParameter("@16", DbType.String, pDataRow["lic1"].ToString());
                 _Info.AddParameter("@17", DbType.String, pDataRow["lic2"].ToString());
                 _Info.AddParameter("@18", DbType.String, pDataRow["ref"].ToString());
-                _Info.AddParameter("@19", DbType.Int64, pShiftAutoID);
+                _Info.AddParameter("@19", DbType.Int64, _ShiftAutoID);
                 _Info.AddParameter("@20", DbType.Int32, 1);
                 _Info.AddParameter("@21", DbType.Int32, 0);
                 // listingsAutoID is either the existing area's id or the value returned by
                 // Helper.AddListing above.
                 _Info.AddParameter("@22", DbType.Int64, listingsAutoID);
-                flag = Common.DBController.Execute(_Info);
-                if (flag)
+                _Result = Common.DBController.Execute(_Info);
+                if (_Result)
                 {
                     _AutoID = _Info.ResultAutoID;
                     // Each pending EmployeeShift command gets @1 set to the new employee's auto id
                     // only now, because that id exists only after the Employee insert. Both the
                     // morning and the night command are run in list order; a failed one throws to
                     // the catch below.
-                    list.ForEach(delegate(CommandInfo pInfo)
+                    _CommandList.ForEach(delegate(CommandInfo pInfo)
                     {
                         pInfo.AddParameter("@1", DbType.Int64, _AutoID);
-                        bool res = Common.DBController.Execute(pInfo);
-                        if (!res) throw new Exception(pInfo.ErrorMessage);
+                        if (!Common.DBController.Execute(pInfo)) throw new Exception(pInfo.ErrorMessage);
                     });
                 }
                 // Success is reported once the employee row has an auto id and its EmployeeShift
@@ -223,7 +222,7 @@ namespace taxi.Master
                 if (_AutoID > -1L)
                 {
                     pMessage = "成功匯入。";
-                    flag = true;
+                    _Result = true;
                 }
             }
             catch (Exception exception)
@@ -231,25 +230,25 @@ namespace taxi.Master
                 // Any exception during the employee or shift inserts becomes the row's status
                 // text, and the row counts as not imported.
                 pMessage = "未能匯入，" + exception.Message;
-                flag = false;
+                _Result = false;
             }
-            return flag;
+            return _Result;
         }
 
         private EvlaViaCore.Database.CommandInfo InsertEmployeeShiftItem(DataRow pDataRow, long pShiftAutoID, ShiftType pShiftType)
         {
-            string str = "INSERT INTO [EmployeeShift]\r\n                           ([ems_emp_auto_id]\r\n                           ,[ems_shi_auto_id]\r\n                           ,[ems_price1]\r\n                           ,[ems_price2]\r\n                           ,[ems_price3]\r\n                           ,[ems_price4]\r\n                           ,[ems_day0]\r\n                           ,[ems_day1]\r\n                           ,[ems_day2]\r\n                           ,[ems_day3]\r\n                           ,[ems_day4]\r\n                           ,[ems_day5]\r\n                           ,[ems_day6]\r\n                           ,[ems_dayall]\r\n                           ,[ems_dayoption]\r\n                           ,[ems_sht_auto_id]\r\n                           ,[ems_islong]\r\n                           ,[ems_remark]\r\n                           ,[ems_enabled])\r\n                         VALUES\r\n                           (@1\r\n                           ,@2\r\n                           ,@3\r\n                           ,@4\r\n                           ,@5\r\n                           ,@6\r\n                           ,@7\r\n                           ,@8\r\n                           ,@9\r\n                           ,@10\r\n                           ,@11\r\n                           ,@12\r\n                           ,@13\r\n                           ,@14\r\n                           ,@15\r\n                           ,@16\r\n                           ,@17\r\n                           ,@18\r\n                           ,@19)";
-            CommandInfo _Info = new CommandInfo(str, EvlaViaCore.Database.CommandType.Text, true);
+            string _Sql = "INSERT INTO [EmployeeShift]\r\n                           ([ems_emp_auto_id]\r\n                           ,[ems_shi_auto_id]\r\n                           ,[ems_price1]\r\n                           ,[ems_price2]\r\n                           ,[ems_price3]\r\n                           ,[ems_price4]\r\n                           ,[ems_day0]\r\n                           ,[ems_day1]\r\n                           ,[ems_day2]\r\n                           ,[ems_day3]\r\n                           ,[ems_day4]\r\n                           ,[ems_day5]\r\n                           ,[ems_day6]\r\n                           ,[ems_dayall]\r\n                           ,[ems_dayoption]\r\n                           ,[ems_sht_auto_id]\r\n                           ,[ems_islong]\r\n                           ,[ems_remark]\r\n                           ,[ems_enabled])\r\n                         VALUES\r\n                           (@1\r\n                           ,@2\r\n                           ,@3\r\n                           ,@4\r\n                           ,@5\r\n                           ,@6\r\n                           ,@7\r\n                           ,@8\r\n                           ,@9\r\n                           ,@10\r\n                           ,@11\r\n                           ,@12\r\n                           ,@13\r\n                           ,@14\r\n                           ,@15\r\n                           ,@16\r\n                           ,@17\r\n                           ,@18\r\n                           ,@19)";
+            CommandInfo _Info = new CommandInfo(_Sql, EvlaViaCore.Database.CommandType.Text, true);
             // Selects the s1_* columns for Morning and the s2_* columns for Night. For example,
             // Night reads s2_price1, s2_price2, s2_long, s2_full and s2_1 to s2_7.
-            string str2 = (pShiftType == ShiftType.Morning) ? "1" : "2";
+            string _ShiftNo = (pShiftType == ShiftType.Morning) ? "1" : "2";
             _Info.AddParameter("@2", DbType.Int64, pShiftAutoID);
             decimal price1 = 0M;
             decimal price2 = 0M;
             // decimal.TryParse leaves 0 when the cell is blank or not a number, so a bad price is
             // stored as 0 rather than rejecting the row.
-            decimal.TryParse(pDataRow["s" + str2 + "_price1"].ToString(), out price1);
-            decimal.TryParse(pDataRow["s" + str2 + "_price2"].ToString(), out price2);
+            decimal.TryParse(pDataRow["s" + _ShiftNo + "_price1"].ToString(), out price1);
+            decimal.TryParse(pDataRow["s" + _ShiftNo + "_price2"].ToString(), out price2);
             _Info.AddParameter("@3", DbType.Decimal, price1);
             _Info.AddParameter("@4", DbType.Decimal, price2);
             // Only price1 and price2 come from the file; price3 and price4 are always 0.
@@ -258,19 +257,19 @@ namespace taxi.Master
             // Column _7 goes to ems_day0 and columns _1 to _6 go to ems_day1 to ems_day6. For
             // example, s2_7 = "Y" on a night row sets ems_day0 = 1. Only an exact "Y" counts; "y",
             // "Yes" or blank all give 0.
-            _Info.AddParameter("@7", DbType.Int32, (pDataRow["s" + str2 + "_7"].ToString() == "Y") ? 1 : 0);
-            _Info.AddParameter("@8", DbType.Int32, (pDataRow["s" + str2 + "_1"].ToString() == "Y") ? 1 : 0);
-            _Info.AddParameter("@9", DbType.Int32, (pDataRow["s" + str2 + "_2"].ToString() == "Y") ? 1 : 0);
-            _Info.AddParameter("@10", DbType.Int32, (pDataRow["s" + str2 + "_3"].ToString() == "Y") ? 1 : 0);
-            _Info.AddParameter("@11", DbType.Int32, (pDataRow["s" + str2 + "_4"].ToString() == "Y") ? 1 : 0);
-            _Info.AddParameter("@12", DbType.Int32, (pDataRow["s" + str2 + "_5"].ToString() == "Y") ? 1 : 0);
-            _Info.AddParameter("@13", DbType.Int32, (pDataRow["s" + str2 + "_6"].ToString() == "Y") ? 1 : 0);
-            _Info.AddParameter("@14", DbType.Int32, (pDataRow["s" + str2 + "_full"].ToString() == "Y") ? 1 : 0);
+            _Info.AddParameter("@7", DbType.Int32, (pDataRow["s" + _ShiftNo + "_7"].ToString() == "Y") ? 1 : 0);
+            _Info.AddParameter("@8", DbType.Int32, (pDataRow["s" + _ShiftNo + "_1"].ToString() == "Y") ? 1 : 0);
+            _Info.AddParameter("@9", DbType.Int32, (pDataRow["s" + _ShiftNo + "_2"].ToString() == "Y") ? 1 : 0);
+            _Info.AddParameter("@10", DbType.Int32, (pDataRow["s" + _ShiftNo + "_3"].ToString() == "Y") ? 1 : 0);
+            _Info.AddParameter("@11", DbType.Int32, (pDataRow["s" + _ShiftNo + "_4"].ToString() == "Y") ? 1 : 0);
+            _Info.AddParameter("@12", DbType.Int32, (pDataRow["s" + _ShiftNo + "_5"].ToString() == "Y") ? 1 : 0);
+            _Info.AddParameter("@13", DbType.Int32, (pDataRow["s" + _ShiftNo + "_6"].ToString() == "Y") ? 1 : 0);
+            _Info.AddParameter("@14", DbType.Int32, (pDataRow["s" + _ShiftNo + "_full"].ToString() == "Y") ? 1 : 0);
             _Info.AddParameter("@15", DbType.Int32, 0);
             // The ShiftType value itself is stored as the shift-type id, so these enum values must
             // match the ids that column refers to.
             _Info.AddParameter("@16", DbType.Int32, (int)pShiftType);
-            _Info.AddParameter("@17", DbType.Int32, (pDataRow["s" + str2 + "_long"].ToString() == "Y") ? 1 : 0);
+            _Info.AddParameter("@17", DbType.Int32, (pDataRow["s" + _ShiftNo + "_long"].ToString() == "Y") ? 1 : 0);
             _Info.AddParameter("@18", DbType.String, "");
             _Info.AddParameter("@19", DbType.Int32, 1);
             return _Info;
@@ -282,33 +281,33 @@ namespace taxi.Master
         /// </summary>
         private void InsertShiftMasterItem(DataRow pDataRow, long pShiftAutoID, ShiftType pShiftType)
         {
-            string str = "INSERT INTO [ShiftPrice]\r\n                               ([shp_shi_auto_id]\r\n                               ,[shp_price1]\r\n                               ,[shp_price2]\r\n                               ,[shp_price3]\r\n                               ,[shp_price4]\r\n                               ,[shp_day0]\r\n                               ,[shp_day1]\r\n                               ,[shp_day2]\r\n                               ,[shp_day3]\r\n                               ,[shp_day4]\r\n                               ,[shp_day5]\r\n                               ,[shp_day6]\r\n                               ,[shp_dayall]\r\n                               ,[shp_dayoption]\r\n                               ,[shp_sht_auto_id]\r\n                               ,[shp_islong])\r\n                         VALUES\r\n                               (@1\r\n                               ,@2\r\n                               ,@3\r\n                               ,@4\r\n                               ,@5\r\n                               ,@6\r\n                               ,@7\r\n                               ,@8\r\n                               ,@9\r\n                               ,@10\r\n                               ,@11\r\n                               ,@12\r\n                               ,@13\r\n                               ,@14\r\n                               ,@15\r\n                               ,@16)";
+            string _Sql = "INSERT INTO [ShiftPrice]\r\n                               ([shp_shi_auto_id]\r\n                               ,[shp_price1]\r\n                               ,[shp_price2]\r\n                               ,[shp_price3]\r\n                               ,[shp_price4]\r\n                               ,[shp_day0]\r\n                               ,[shp_day1]\r\n                               ,[shp_day2]\r\n                               ,[shp_day3]\r\n                               ,[shp_day4]\r\n                               ,[shp_day5]\r\n                               ,[shp_day6]\r\n                               ,[shp_dayall]\r\n                               ,[shp_dayoption]\r\n                               ,[shp_sht_auto_id]\r\n                               ,[shp_islong])\r\n                         VALUES\r\n                               (@1\r\n                               ,@2\r\n                               ,@3\r\n                               ,@4\r\n                               ,@5\r\n                               ,@6\r\n                               ,@7\r\n                               ,@8\r\n                               ,@9\r\n                               ,@10\r\n                               ,@11\r\n                               ,@12\r\n                               ,@13\r\n                               ,@14\r\n                               ,@15\r\n                               ,@16)";
             // Same column choice as in InsertEmployeeShiftItem: "1" for Morning and "2" for Night.
-            string str2 = (pShiftType == ShiftType.Morning) ? "1" : "2";
-            CommandInfo _Info = new CommandInfo(str, EvlaViaCore.Database.CommandType.Text, true);
+            string _ShiftNo = (pShiftType == ShiftType.Morning) ? "1" : "2";
+            CommandInfo _Info = new CommandInfo(_Sql, EvlaViaCore.Database.CommandType.Text, true);
             _Info.AddParameter("@1", DbType.Int64, pShiftAutoID);
             decimal price1 = 0M;
             decimal price2 = 0M;
-            decimal.TryParse(pDataRow["s" + str2 + "_price1"].ToString(), out price1);
-            decimal.TryParse(pDataRow["s" + str2 + "_price2"].ToString(), out price2);
+            decimal.TryParse(pDataRow["s" + _ShiftNo + "_price1"].ToString(), out price1);
+            decimal.TryParse(pDataRow["s" + _ShiftNo + "_price2"].ToString(), out price2);
             // These are the master prices for the shift, taken from the same s1_* or s2_* cells as
             // the driver's own prices.
             _Info.AddParameter("@2", DbType.Decimal, price1);
             _Info.AddParameter("@3", DbType.Decimal, price2);
             _Info.AddParameter("@4", DbType.Decimal, 0);
             _Info.AddParameter("@5", DbType.Decimal, 0);
-            _Info.AddParameter("@6", DbType.Int32, (pDataRow["s" + str2 + "_7"].ToString() == "Y") ? 1 : 0);
-            _Info.AddParameter("@7", DbType.Int32, (pDataRow["s" + str2 + "_1"].ToString() == "Y") ? 1 : 0);
-            _Info.AddParameter("@8", DbType.Int32, (pDataRow["s" + str2 + "_2"].ToString() == "Y") ? 1 : 0);
-            _Info.AddParameter("@9", DbType.Int32, (pDataRow["s" + str2 + "_3"].ToString() == "Y") ? 1 : 0);
-            _Info.AddParameter("@10", DbType.Int32, (pDataRow["s" + str2 + "_4"].ToString() == "Y") ? 1 : 0);
-            _Info.AddParameter("@11", DbType.Int32, (pDataRow["s" + str2 + "_5"].ToString() == "Y") ? 1 : 0);
-            _Info.AddParameter("@12", DbType.Int32, (pDataRow["s" + str2 + "_6"].ToString() == "Y") ? 1 : 0);
-            _Info.AddParameter("@13", DbType.Int32, (pDataRow["s" + str2 + "_full"].ToString() == "Y") ? 1 : 0);
+            _Info.AddParameter("@6", DbType.Int32, (pDataRow["s" + _ShiftNo + "_7"].ToString() == "Y") ? 1 : 0);
+            _Info.AddParameter("@7", DbType.Int32, (pDataRow["s" + _ShiftNo + "_1"].ToString() == "Y") ? 1 : 0);
+            _Info.AddParameter("@8", DbType.Int32, (pDataRow["s" + _ShiftNo + "_2"].ToString() == "Y") ? 1 : 0);
+            _Info.AddParameter("@9", DbType.Int32, (pDataRow["s" + _ShiftNo + "_3"].ToString() == "Y") ? 1 : 0);
+            _Info.AddParameter("@10", DbType.Int32, (pDataRow["s" + _ShiftNo + "_4"].ToString() == "Y") ? 1 : 0);
+            _Info.AddParameter("@11", DbType.Int32, (pDataRow["s" + _ShiftNo + "_5"].ToString() == "Y") ? 1 : 0);
+            _Info.AddParameter("@12", DbType.Int32, (pDataRow["s" + _ShiftNo + "_6"].ToString() == "Y") ? 1 : 0);
+            _Info.AddParameter("@13", DbType.Int32, (pDataRow["s" + _ShiftNo + "_full"].ToString() == "Y") ? 1 : 0);
             _Info.AddParameter("@14", DbType.Int32, 0);
             _Info.AddParameter("@15", DbType.Int32, (int)pShiftType);
-            _Info.AddParameter("@16", DbType.Int32, (pDataRow["s" + str2 + "_long"].ToString() == "Y") ? 1 : 0);
-            bool flag = Common.DBController.Execute(_Info);
+            _Info.AddParameter("@16", DbType.Int32, (pDataRow["s" + _ShiftNo + "_long"].ToString() == "Y") ? 1 : 0);
+            Common.DBController.Execute(_Info);
         }
 
         /// <summary>
