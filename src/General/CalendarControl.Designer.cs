@@ -120,7 +120,7 @@ namespace taxi.General
             // aToolTipController
             // 
             this.aToolTipController.ToolTipType = DevExpress.Utils.ToolTipType.Standard;
-            this.aToolTipController.GetActiveObjectInfo += new DevExpress.Utils.ToolTipControllerGetActiveObjectInfoEventHandler(this.toolTipController1_GetActiveObjectInfo);
+            this.aToolTipController.GetActiveObjectInfo += new DevExpress.Utils.ToolTipControllerGetActiveObjectInfoEventHandler(this.aToolTipController_GetActiveObjectInfo);
             // 
             // aCaption
             // 

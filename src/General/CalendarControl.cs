@@ -30,7 +30,7 @@ namespace taxi.General
 
 
 
-        public static void Perpare()
+        public static void Prepare()
         {
             SpreadsheetControl _temp = new SpreadsheetControl();
         }
@@ -179,7 +179,7 @@ namespace taxi.General
         /// Flats allowed by the driver search. An empty dictionary means no restriction.
         /// </summary>
         public Dictionary<long, string> FlatShowOnlyList = new Dictionary<long, string>();
-        public Dictionary<long, FlatEvent> FlatEvenList = new Dictionary<long, FlatEvent>();
+        public Dictionary<long, FlatEvent> FlatEventList = new Dictionary<long, FlatEvent>();
         
         private DataView _EmployeeFlatDataView = null;
         private List<Cell> ShiftCellList = new List<Cell>();
@@ -399,7 +399,6 @@ namespace taxi.General
                 {
                     DateTime _StartDate, _EndDate;
                     List<string> _WhereList;
-                    string _FilterSql;
                     long _EmpAutoID;
                     string _EmpName;
                     string _FlatSql;
@@ -483,7 +482,6 @@ namespace taxi.General
                         _Calendar.ScrollToDate(Common.DBController.GetSystemDateTime().Date);
 
                         _WhereList = new List<string>();
-                        _FilterSql = "";
                         if (!string.IsNullOrEmpty(_SearchPanel.FlatCode))
                         {
                             _WhereList.Add(string.Format(" flat_code like '%{0}%'", 
@@ -761,7 +759,7 @@ namespace taxi.General
                         _Calendar.AutoFitColumn();
                         // Events are written after the schedule pass, so event text replaces any
                         // value already in that date's Special row. LoadFlatList recreated
-                        // FlatEvenList, so this call must follow it.
+                        // FlatEventList, so this call must follow it.
                         _Calendar.LoadFlatEvent();
                     }
                     _ListForm.Cursor = Cursors.Default;
@@ -1022,13 +1020,13 @@ namespace taxi.General
         {
             using (Lock())
             {
-                foreach (long _FlatAutoID in FlatEvenList.Keys)
+                foreach (long _FlatAutoID in FlatEventList.Keys)
                 {
                     // Each FlatEvent is given the current range before LoadFlat runs.
-                    FlatEvenList[_FlatAutoID].StartDate = _StartDate;
-                    FlatEvenList[_FlatAutoID].EndDate = _EndDate;
-                    FlatEvenList[_FlatAutoID].LoadFlat();
-                    foreach (DataRowView _Row in FlatEvenList[_FlatAutoID].EventDataView)
+                    FlatEventList[_FlatAutoID].StartDate = _StartDate;
+                    FlatEventList[_FlatAutoID].EndDate = _EndDate;
+                    FlatEventList[_FlatAutoID].LoadFlat();
+                    foreach (DataRowView _Row in FlatEventList[_FlatAutoID].EventDataView)
                     {
                         DateTime _EventDate = Convert.ToDateTime(_Row["eve_startdate"]);
                         Color _ForeColor = Color.FromArgb(Convert.ToInt32(_Row["eve_forecolor"]));
@@ -1055,9 +1053,8 @@ namespace taxi.General
             _EndDate = pEndDate;
             aCaption.Text = string.Format("{0} - {1}", _StartDate.ToString("yyyy/MM/dd"), _EndDate.ToString("yyyy/MM/dd"));
             DateTime _CurDate = pStartDate;
-            // Date columns start at 2, the same value as _ColumnStartIndex. _ColumnDateRef must be
-            // filled before anything places a cell by date.
-            int _ColumnIndex = 2;
+            // _ColumnDateRef must be filled before anything places a cell by date.
+            int _ColumnIndex = _ColumnStartIndex;
             using (new UpdateLock(aMainSpreadsheet))
             {
                 
@@ -1065,7 +1062,7 @@ namespace taxi.General
                 {
                     SetCellInfo(0, _ColumnIndex, _CurDate.Day.ToString(), "ColumnHeader");
                     SetCellInfo(1, _ColumnIndex, _CurDate.ToString("ddd", Common.Culture), "ColumnHeader");
-                    SetCellInfo(2, _ColumnIndex, "", "ColumnHeader");
+                    SetCellInfo(_RowRemarkIndex, _ColumnIndex, "", "ColumnHeader");
                     if (_CurDate.DayOfWeek == DayOfWeek.Sunday)
                     {
                         aMainSpreadsheet.ActiveWorksheet.Cells[0, _ColumnIndex].Font.Color = Color.Red;
@@ -1112,12 +1109,12 @@ namespace taxi.General
             int _RowIndex = _RowStartIndex;
             using (new UpdateLock(aMainSpreadsheet))
             {
-                FlatEvenList = new Dictionary<long, FlatEvent>();
+                FlatEventList = new Dictionary<long, FlatEvent>();
                 foreach (DataRow _FlatRow in _Table.Rows)
                 {
                     long _FlatAutoID = Convert.ToInt64(_FlatRow["_auto_id"]);
                     string _FlatCode = _FlatRow["flat_code"].ToString();
-                    FlatEvenList[_FlatAutoID] = new FlatEvent(_FlatAutoID);
+                    FlatEventList[_FlatAutoID] = new FlatEvent(_FlatAutoID);
                     _Result[_FlatAutoID] = 0;
                     Cell _FlatCell = SetCellInfo(_RowIndex, _ColumnFlatIndex, _FlatCode, "RowHeader");
                     _FlatCell.Alignment.Horizontal = SpreadsheetHorizontalAlignment.Left;
@@ -1159,8 +1156,8 @@ namespace taxi.General
                         _RowIndex++;
                     }
                     
-                    Range _MergeRange = aMainSpreadsheet.ActiveWorksheet.Range.FromLTRB(0, _FlatCell.RowIndex,
-                        0,
+                    Range _MergeRange = aMainSpreadsheet.ActiveWorksheet.Range.FromLTRB(_ColumnFlatIndex, _FlatCell.RowIndex,
+                        _ColumnFlatIndex,
                         _FlatCell.RowIndex + _ShiftTable.Rows.Count - 1);
                     // Merges column 0 over all shift rows of this flat so the code shows once.
                     // GetMergedCell reads the top cell of this range.
@@ -1369,7 +1366,7 @@ namespace taxi.General
                     aMainSpreadsheet.ActiveWorksheet.Range.FromLTRB(_PreviousColumnIndex, 0, _PreviousColumnIndex, _RowStartIndex - 1).Borders.SetOutsideBorders(_Color1, BorderLineStyle.Thin);
                     /* *** Clear Row Selection */
                     aMainSpreadsheet.ActiveWorksheet.Range.FromLTRB(0, _PreviousRowIndex, _ColumnStartIndex - 1, _PreviousRowIndex).Borders.SetOutsideBorders(_Color2, BorderLineStyle.Thin);
-                    IList<Range> _MergeCell = aMainSpreadsheet.ActiveWorksheet.Cells[_PreviousRowIndex, 0].GetMergedRanges();
+                    IList<Range> _MergeCell = aMainSpreadsheet.ActiveWorksheet.Cells[_PreviousRowIndex, _ColumnFlatIndex].GetMergedRanges();
                     if (_MergeCell.Count > 0)
                     {
                         _MergeCell[0].Borders.SetOutsideBorders(_Color2, BorderLineStyle.Thin);
@@ -1385,7 +1382,7 @@ namespace taxi.General
                 {
                     /* *** Add Row Selection */
                     aMainSpreadsheet.ActiveWorksheet.Range.FromLTRB(0, aMainSpreadsheet.ActiveCell.RowIndex, _ColumnStartIndex - 1, aMainSpreadsheet.ActiveCell.RowIndex).Borders.SetOutsideBorders(Color.Red, BorderLineStyle.Thick);
-                    IList<Range> _MergeCell = aMainSpreadsheet.ActiveWorksheet.Cells[aMainSpreadsheet.ActiveCell.RowIndex, 0].GetMergedRanges();
+                    IList<Range> _MergeCell = aMainSpreadsheet.ActiveWorksheet.Cells[aMainSpreadsheet.ActiveCell.RowIndex, _ColumnFlatIndex].GetMergedRanges();
                     if (_MergeCell.Count > 0)
                     {
                         _MergeCell[0].Borders.SetOutsideBorders(Color.Red, BorderLineStyle.Thick);
@@ -1441,9 +1438,9 @@ namespace taxi.General
                 else
                     aEventCaption.Text = _Related.FlatCode;
 
-                if (FlatEvenList.ContainsKey(_Related.FlatAutoID))
+                if (FlatEventList.ContainsKey(_Related.FlatAutoID))
                 {
-                    aEventGrid.SetDataTable(FlatEvenList[_Related.FlatAutoID].EventDataView);
+                    aEventGrid.SetDataTable(FlatEventList[_Related.FlatAutoID].EventDataView);
                 }
                 else
                 {
@@ -1533,7 +1530,7 @@ namespace taxi.General
             
         }
 
-        private void toolTipController1_GetActiveObjectInfo(object sender, DevExpress.Utils.ToolTipControllerGetActiveObjectInfoEventArgs e)
+        private void aToolTipController_GetActiveObjectInfo(object sender, DevExpress.Utils.ToolTipControllerGetActiveObjectInfoEventArgs e)
         {
         }
 
@@ -1654,12 +1651,11 @@ namespace taxi.General
                 }
                 else if (pCell.ColumnIndex == _ColumnShiftTypeIndex)
                 {
-                    // A click on the shift-type column preselects that shift, with ids 1, 2 and 3
-                    // as in the ShiftType mapping.
-                    int _Type = Convert.ToInt32(_ShiftTypeCell.Tag);
-                    _Morning = _Type == 1;
-                    _Night = _Type == 2;
-                    _Special = _Type == 3;
+                    // A click on the shift-type column preselects that shift.
+                    ShiftType _Type = (ShiftType)Convert.ToInt32(_ShiftTypeCell.Tag);
+                    _Morning = _Type == ShiftType.Morning;
+                    _Night = _Type == ShiftType.Night;
+                    _Special = _Type == ShiftType.Special;
                 }
                 else
                 {
@@ -1826,14 +1822,14 @@ namespace taxi.General
             if (Loading) return;
             if (e.KeyCode == Keys.Return)
             {
-                string _FlatCode = aEmployeeSearch.Text;
+                string _EmployeeName = aEmployeeSearch.Text;
                 using (Lock())
                 {
                     FlatShowOnlyList.Clear();
 
                     // Matches emp_name of the assigned driver or the substitute, within FilterSql.
                     // Empty text clears the restriction.
-                    if (!string.IsNullOrEmpty(_FlatCode))
+                    if (!string.IsNullOrEmpty(_EmployeeName))
                     {
                         string _Sql =
                             @"select distinct Flat._auto_id, Flat.flat_code from FlatSchedule
@@ -1841,7 +1837,7 @@ namespace taxi.General
                                                                                 left join Employee on Employee._auto_id = FlatSchedule.fls_emp_auto_id
                                                                                 left join Employee EmployeeAlt on EmployeeAlt._auto_id = FlatSchedule.fls_alt_auto_id
                                                                                 where (Employee.emp_name like '%{0}%' or EmployeeAlt.emp_name like '%{0}%')"
-                            .FormatThis(Common.ReplaceSqlQuote(_FlatCode));
+                            .FormatThis(Common.ReplaceSqlQuote(_EmployeeName));
                         if (!string.IsNullOrEmpty(FilterSql))
                             _Sql = _Sql + " and " + FilterSql;
                         DataTable _Table = Common.DBController.Fill(_Sql);
@@ -1923,41 +1919,35 @@ namespace taxi.General
             Cell _ACell = GetActiveCell();
             if (_ACell != null)
             {
-                CellInfo _Cell = _ACell.Tag as CellInfo;
-                if (_Cell != null)
+                CellInfo _CellInfo = _ACell.Tag as CellInfo;
+                if (_CellInfo != null)
                 {
                     CellRelatedInfo _Info = GetCellRelatedInfo(_ACell);
-                    long _FlatAutoID = -1;
-                    string _FlatCode = "";
-                    DateTime? _StartDate = null;
                     if (_Info != null)
                     {
-                        _FlatAutoID = _Info.FlatAutoID;
-                        _FlatCode = _Info.FlatCode;
-                        _StartDate = _Info.Date;
                         using (ShiftDateRangeSelectionForm _Selection = new ShiftDateRangeSelectionForm())
                         {
-                            _Selection.FlatAutoID = _FlatAutoID;
-                            _Selection.FlatCode = _FlatCode;
-                            _Selection.StartDate = _StartDate.Value.Date;
-                            _Selection.EndDate = _StartDate.Value.Date;
+                            _Selection.FlatAutoID = _Info.FlatAutoID;
+                            _Selection.FlatCode = _Info.FlatCode;
+                            _Selection.StartDate = _Info.Date.Date;
+                            _Selection.EndDate = _Info.Date.Date;
                             _Selection.SetShift(_Info.Type, true);
                             if (_Selection.ShowDialog() == DialogResult.OK)
                             {
                                 string _ShiftText = "";
                                 List<int> _ShiftList = new List<int>();
 
-                                // Only Morning and Night are read from the dialog; their ids 1 and
-                                // 2 form the IN list.
+                                // Only Morning and Night are read from the dialog; their ids form
+                                // the IN list.
                                 if (_Selection.GetShift(ShiftType.Morning))
                                 {
                                     _ShiftText += Common.GetShiftCaption(ShiftType.Morning) + " ";
-                                    _ShiftList.Add(1);
+                                    _ShiftList.Add((int)ShiftType.Morning);
                                 }
                                 if (_Selection.GetShift(ShiftType.Night))
                                 {
                                     _ShiftText += Common.GetShiftCaption(ShiftType.Night) + " ";
-                                    _ShiftList.Add(2);
+                                    _ShiftList.Add((int)ShiftType.Night);
                                 }
                                 if (!string.IsNullOrEmpty(_ShiftText))
                                 {
@@ -1981,7 +1971,6 @@ namespace taxi.General
                                         string _CountSql = "select FlatSchedule.*\r\n                                                                    from FlatSchedule\r\n                                                                    where {0}\r\n                                                                    "
                                         .FormatThis(_ConditionSql);
                                         DataTable _CountTable = Common.DBController.Fill(_CountSql);
-                                        bool _Result = false;
                                         // The delete and the reload run only when the count query
                                         // finds rows.
                                         if (_CountTable.Rows.Count > 0)
@@ -1991,7 +1980,7 @@ namespace taxi.General
                                                                                 where {0}
                                                                                 "
                                             .FormatThis(_ConditionSql);
-                                            _Result = Common.DBController.ExecuteQuery(_Sql);
+                                            Common.DBController.ExecuteQuery(_Sql);
                                             RefreshDataRequest();
                                         }
                                     }
