@@ -117,21 +117,21 @@ namespace taxi.General
         /// </summary>
         public ShiftInfo GetShiftInfo()
         {
-            ShiftInfo v = new ShiftInfo();
+            ShiftInfo _ShiftInfo = new ShiftInfo();
 
-            v.ShiftAutoID = Convert.ToInt64(Type);
-            v.Price1 = aPrice1.GetValue();
-            v.Price2 = aPrice2.GetValue();
-            v.Week0 = aWeekday0.Checked;
-            v.Week1 = aWeekday1.Checked;
-            v.Week2 = aWeekday2.Checked;
-            v.Week3 = aWeekday3.Checked;
-            v.Week4 = aWeekday4.Checked;
-            v.Week5 = aWeekday5.Checked;
-            v.Week6 = aWeekday6.Checked;
-            v.WeekAll = aWeekdayAll.Checked;
+            _ShiftInfo.ShiftAutoID = Convert.ToInt64(Type);
+            _ShiftInfo.Price1 = aPrice1.GetValue();
+            _ShiftInfo.Price2 = aPrice2.GetValue();
+            _ShiftInfo.Week0 = aWeekday0.Checked;
+            _ShiftInfo.Week1 = aWeekday1.Checked;
+            _ShiftInfo.Week2 = aWeekday2.Checked;
+            _ShiftInfo.Week3 = aWeekday3.Checked;
+            _ShiftInfo.Week4 = aWeekday4.Checked;
+            _ShiftInfo.Week5 = aWeekday5.Checked;
+            _ShiftInfo.Week6 = aWeekday6.Checked;
+            _ShiftInfo.WeekAll = aWeekdayAll.Checked;
 
-            return v;
+            return _ShiftInfo;
         }
 
         /// <summary>

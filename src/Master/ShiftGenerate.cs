@@ -111,7 +111,7 @@ namespace taxi.Master
                             -1,
                             _Date.Date,
                             _Date.ToString("ddd", Common.Culture),
-                            Common.GetShiftCaption((taxi.ShiftType)(int)_ShiftInfo.ShiftAutoID),
+                            Common.GetShiftCaption((ShiftType)_ShiftInfo.ShiftAutoID),
                             0,
                             "");
 

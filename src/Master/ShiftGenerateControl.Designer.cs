@@ -149,51 +149,51 @@ namespace taxi.Master
                         return;
                     }
 
-                    ShiftGenerate obj = new ShiftGenerate();
+                    ShiftGenerate _Generator = new ShiftGenerate();
 
-                    obj.FlatAutoID = _ShiftGenerate.FlatAutoID;
-                    obj.EmployeeAutoID = _ShiftGenerate.GetEmployeeAutoID();
-                    obj.Overwrite = _ShiftGenerate.Overwrite;
-                    obj.StartDate = _ShiftGenerate.StartDate.Date;
-                    obj.EndDate = _ShiftGenerate.EndDate.Date;
+                    _Generator.FlatAutoID = _ShiftGenerate.FlatAutoID;
+                    _Generator.EmployeeAutoID = _ShiftGenerate.GetEmployeeAutoID();
+                    _Generator.Overwrite = _ShiftGenerate.Overwrite;
+                    _Generator.StartDate = _ShiftGenerate.StartDate.Date;
+                    _Generator.EndDate = _ShiftGenerate.EndDate.Date;
 
                     List<string> shiftNames = new List<string>();
 
                     if (_ShiftGenerate.GetShiftType(ShiftType.Morning))
                     {
-                        obj.ShiftList.Add(_ShiftGenerate.GetShiftItem(ShiftType.Morning).GetShiftInfo());
+                        _Generator.ShiftList.Add(_ShiftGenerate.GetShiftItem(ShiftType.Morning).GetShiftInfo());
                         shiftNames.Add(Common.GetShiftCaption(ShiftType.Morning));
                     }
 
                     if (_ShiftGenerate.GetShiftType(ShiftType.Night))
                     {
-                        obj.ShiftList.Add(_ShiftGenerate.GetShiftItem(ShiftType.Night).GetShiftInfo());
+                        _Generator.ShiftList.Add(_ShiftGenerate.GetShiftItem(ShiftType.Night).GetShiftInfo());
                         shiftNames.Add(Common.GetShiftCaption(ShiftType.Night));
                     }
 
                     if (_ShiftGenerate.GetShiftType(ShiftType.Special))
                     {
-                        obj.ShiftList.Add(_ShiftGenerate.GetShiftItem(ShiftType.Special).GetShiftInfo());
+                        _Generator.ShiftList.Add(_ShiftGenerate.GetShiftItem(ShiftType.Special).GetShiftInfo());
                         shiftNames.Add(Common.GetShiftCaption(ShiftType.Special));
                     }
 
-                    if (obj.ShiftList.Count <= 0)
+                    if (_Generator.ShiftList.Count <= 0)
                     {
                         Common.ShowMessage("請至少選擇一個更期！", EvlaViaCore.General.Message.MessageType.ERROR);
                         return;
                     }
 
-                    string msg = string.Format("是否確定生產更期？\r\n\r\n{0}: {1}-{2}\r\n車牌: {3}\r\n更期: {4}", _ShiftGenerate.GetEmployeeName(), obj.StartDate.ToString("yyyy/MM/dd"), obj.EndDate.ToString("yyyy/MM/dd"), _ShiftGenerate.FlatCode, String.Join(",", shiftNames.ToArray()));
+                    string msg = string.Format("是否確定生產更期？\r\n\r\n{0}: {1}-{2}\r\n車牌: {3}\r\n更期: {4}", _ShiftGenerate.GetEmployeeName(), _Generator.StartDate.ToString("yyyy/MM/dd"), _Generator.EndDate.ToString("yyyy/MM/dd"), _ShiftGenerate.FlatCode, String.Join(",", shiftNames.ToArray()));
 
                     if (Common.ShowMessage(msg, EvlaViaCore.General.Message.MessageType.QUESTION) == DialogResult.OK)
                     {
                         _ListForm.Cursor = Cursors.WaitCursor;
-                        obj.StartGenerate();
+                        _Generator.StartGenerate();
                         _ListForm.Cursor = Cursors.Default;
 
                         using (ShiftGenerateResultForm frm = new ShiftGenerateResultForm())
                         {
-                            frm.SetDataSource(new System.Data.DataView(obj.ResultData));
+                            frm.SetDataSource(new System.Data.DataView(_Generator.ResultData));
                             frm.ShowDialog();
 
                             _ListForm.DialogResult = DialogResult.OK;
