@@ -55,11 +55,11 @@ namespace taxi.Report
         /// </summary>
         public static void ShowReceipt(Int64 pAutoID)
         {
-            Receipt printer = new Receipt();
-            printer.PrinterName = Common.GetRegisterValue("Printer", "generalprinter", "");
-            printer.ResetMargin();
-            printer.PrintInvoice(pAutoID);
-            using (ReportPrintTool printTool = new ReportPrintTool(printer))
+            Receipt receipt = new Receipt();
+            receipt.PrinterName = Common.GetRegisterValue("Printer", "generalprinter", "");
+            receipt.ResetMargin();
+            receipt.PrintInvoice(pAutoID);
+            using (ReportPrintTool printTool = new ReportPrintTool(receipt))
             {
                 printTool.Print();
             }
@@ -150,24 +150,24 @@ namespace taxi.Report
                 DataRow dr;
                 // All expenses come first, in expense-date order, followed by all schedules in
                 // schedule-time order. Rows are appended to whatever the table already holds.
-                foreach(DataRow iPara in aFlatExpenseRes.Rows)
+                foreach(DataRow iRow in aFlatExpenseRes.Rows)
                 {
                     dr = aMainDataTable.NewRow();
-                    dr["remark"] = string.Format("{0} - {1}", iPara["flat_code"].ToString(), iPara["exp_remark"].ToString());
-                    dr["amount"] = Convert.ToDecimal(iPara["exp_amount"]);
+                    dr["remark"] = string.Format("{0} - {1}", iRow["flat_code"].ToString(), iRow["exp_remark"].ToString());
+                    dr["amount"] = Convert.ToDecimal(iRow["exp_amount"]);
                     aMainDataTable.Rows.Add(dr);
                 }
 
-                foreach (DataRow iPara in aFlatScheduleRes.Rows)
+                foreach (DataRow iRow in aFlatScheduleRes.Rows)
                 {
                     dr = aMainDataTable.NewRow();
-                    dr["remark"] = string.Format("{0} {1} - {2}", iPara["flat_code"].ToString(), iPara["sht_name"].ToString(), Convert.ToDateTime(iPara["fls_datetime"]).ToString("yyyy/MM/dd"));
-                    dr["amount"] = Convert.ToDecimal(iPara["fls_price"]);
+                    dr["remark"] = string.Format("{0} {1} - {2}", iRow["flat_code"].ToString(), iRow["sht_name"].ToString(), Convert.ToDateTime(iRow["fls_datetime"]).ToString("yyyy/MM/dd"));
+                    dr["amount"] = Convert.ToDecimal(iRow["fls_price"]);
                     // A schedule whose fls_alt_auto_id is -1 or lower uses fls_price. Any other
                     // value replaces the price with fls_alt_price.
-                    if (Convert.ToInt64(iPara["fls_alt_auto_id"]) > -1)
+                    if (Convert.ToInt64(iRow["fls_alt_auto_id"]) > -1)
                     {
-                        dr["amount"] = Convert.ToDecimal(iPara["fls_alt_price"]);
+                        dr["amount"] = Convert.ToDecimal(iRow["fls_alt_price"]);
                     }
                     aMainDataTable.Rows.Add(dr);
                 }
@@ -189,10 +189,8 @@ namespace taxi.Report
         /// </summary>
         public void SetHTML(string pTitle, string pFooter)
         {
-            string iTitle = Common.ReplaceHTML(pTitle, 10);
-            string iFooter = Common.ReplaceHTML(pFooter, 10);
-            aTitle.Html = iTitle;
-            aFooter.Html = iFooter;
+            aTitle.Html = Common.ReplaceHTML(pTitle, 10);
+            aFooter.Html = Common.ReplaceHTML(pFooter, 10);
         }
 
         private void Receipt_BeforePrint(object sender, System.Drawing.Printing.PrintEventArgs e)
